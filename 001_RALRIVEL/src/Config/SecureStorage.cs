@@ -1,0 +1,13 @@
+using Config;
+using Interfaces;
+
+namespace RALRIVEL.Config
+{
+    public class SecureStorage : BaseSecureStorage, ISecureStorage
+    {
+        public SecureStorage()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System.Security.Policy;
+using Config;
+using Services;
+using Utils;
+using WCCExtensions;
+using DraviRia.Builders;
+using DraviRia.Models;
+using DraviRia.Models.ServiceModels;
+using DraviRia.Extensions;
+using DraviRia.ViewModels;
+using WCCMobileServiceAgent.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Bootstrapping;
+using WCCExtensions.Interfaces;
+
+using Factories;
+using ViewModels;
+using Interfaces;
+
+namespace RALRIVEL.ViewModels
+{
+    public class BroadcastMessagesPageViewModel : BaseBroadcastMessagesPageViewModel, IBroadcastMessagesPageViewModel
+    {
+        public object GetViewModel()
+        {
+            return this;
+        }
+
+        #region Constructors
+        public BroadcastMessagesPageViewModel(
+            INavigator navigator,
+            IService service,
+            IDialogProvider dialogProvider,
+            IViewFactory viewFactory,
+            IThemeManager themeManager,
+            IAnalyticsReport analyticsreport,
+            IAppContext appContext)
+            : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext) { }
+
+        public BroadcastMessagesPageViewModel() { }
+        #endregion
+    }
+}

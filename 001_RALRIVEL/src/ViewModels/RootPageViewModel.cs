@@ -1,0 +1,31 @@
+using Interfaces;
+
+using ViewModels;
+using DraviRia.ViewModels;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Services;
+using RALRIVEL.Services;
+using RALRIVEL.Views;
+
+namespace RALRIVEL.ViewModels
+{
+    public class RootPageViewModel : BaseRootPageViewModel, IRootPageViewModel
+    {
+        #region CONSTRUCTORS
+        public object GetViewModel()
+        {
+            return this;
+        }
+        public RootPageViewModel(INavigator navigator, IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory, Interfaces.IThemeManager themeManager, WCCExtensions.Interfaces.IAnalyticsReport analyticsreport, Interfaces.IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
+        {
+
+        }
+
+        public RootPageViewModel() : base()
+        {
+
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,32 @@
+using ExtendedViews;
+using RALRIVEL.Extensions;
+using RALRIVEL.ViewModels;
+using DraviRia.Extensions;
+using DraviRia.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ViewModelBase = DraviRia.ViewModels.ViewModelBase;
+using DraviRia.Extensions.Controls;
+using DraviRia.Extensions.Views;
+using DraviRia.Config;
+using RALRIVEL.Controls;
+using DraviRia.Enums;
+
+namespace RALRIVEL.Views
+{
+    public partial class MyBenefitsPage : BaseGradientContentPage
+    {
+        public static readonly BindableProperty ViewModelStringProperty =
+          BindableProperty.Create("ViewModelString", typeof(string), typeof(MyAppointmentsPage), "", BindingMode.TwoWay);
+        public string ViewModelString { get; set; }
+
+        private struct TileLayoutData
+        {
+            #region fields
+            public int CellWidth;
+            public int Columns;
+            public double ColumnSpacing;
+            #endregion
+        }
+    }
+}

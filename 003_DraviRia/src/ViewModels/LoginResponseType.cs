@@ -1,0 +1,11 @@
+namespace DraviRia.ViewModels
+{
+    internal enum LoginResponseType
+    {
+        None,
+        SocialLoginError,
+        RALRIVELLoginError,
+        RALRIVELLoginUnAuthorized,
+        RALRIVELLoginAuthorized
+    }
+}

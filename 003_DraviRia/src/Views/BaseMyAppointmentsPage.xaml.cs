@@ -1,0 +1,46 @@
+using Core;
+using Xamarin.Forms;
+using DraviRia.ViewModels;
+using DraviRia.Extensions;
+using DraviRia.Interfaces;
+using DraviRia.ExtendedViews;
+
+namespace DraviRia.Views
+{
+    public partial class BaseMyAppointmentsPage : BaseGradientContentPage
+    {
+        public BaseMyAppointmentsPage(IAppContext iAppContext):base(iAppContext)
+        {
+            InitializeComponent();
+            FutureAppointmentsListView.ItemSelected += (sender, e) =>
+            {
+                FutureAppointmentsListView.SelectedItem = null;
+
+            };
+
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            return ViewModel.OnBackButtonPressed();
+        }
+
+        public BaseMyAppointmentsPageViewModel ViewModel
+        {
+            get { return BindingContext as BaseMyAppointmentsPageViewModel; }
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (Config.BaseConfiguration.EnableHeaderOffset)
+            {
+                NavigationPage.SetHasNavigationBar(this, false);
+            }
+            else
+            {
+                NavigationPage.SetHasNavigationBar(this, true);
+            }
+        }
+    }
+}
