@@ -359,7 +359,7 @@ namespace RALRIVEL.Config
 			return HelpdeskPhone;
 		}
 
-		public override string[] GetTextSolutraneRALRIVELServicesHelpdesk()
+		public override string[] GetTextZalvenexRALRIVELServicesHelpdesk()
 		{
 			return TextSolutraneRALRIVELServicesHelpdesk;
 		}

@@ -1,16 +1,11 @@
 using System;
 using Xamarin.Forms;
-using RALRIVEL.CustomControls;
-using RALRIVEL.Views;
-using RALRIVEL.ViewModels;
 using Config;
 using Extensions;
-using DraviRia.Interfaces;
 using DraviRia.Extensions;
-using Constants;
 using Interfaces;
 using Enums;
-using static DraviRia.Extensions.MenuModel;
+using static Extensions.MenuModel;
 using Core;
 using Microsoft.AppCenter.Analytics;
 

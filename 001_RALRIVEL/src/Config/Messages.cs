@@ -1,6 +1,5 @@
 using Config;
 using Interfaces;
-using Constants;
 using Xamarin.Forms;
 
 namespace RALRIVEL.Config

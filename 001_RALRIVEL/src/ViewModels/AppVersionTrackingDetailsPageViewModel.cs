@@ -1,12 +1,7 @@
 using System;
-using System.Security.Policy;
 using Config;
 using Services;
-using Utils;
 using WCCExtensions;
-using DraviRia.Builders;
-using DraviRia.Models;
-using DraviRia.Models.ServiceModels;
 using DraviRia.Extensions;
 using DraviRia.ViewModels;
 using WCCMobileServiceAgent.Services;
@@ -16,7 +11,6 @@ using Bootstrapping;
 using WCCExtensions.Interfaces;
 
 using Factories;
-using ViewModels;
 using Interfaces;
 
 namespace RALRIVEL.ViewModels

@@ -1,11 +1,6 @@
-using System.Security.Policy;
 using Config;
 using Services;
-using Utils;
 using WCCExtensions;
-using DraviRia.Builders;
-using DraviRia.Models;
-using DraviRia.Models.ServiceModels;
 using DraviRia.Extensions;
 using DraviRia.ViewModels;
 using WCCMobileServiceAgent.Services;
@@ -15,7 +10,6 @@ using Bootstrapping;
 using WCCExtensions.Interfaces;
 
 using Factories;
-using ViewModels;
 using Interfaces;
 
 namespace RALRIVEL.ViewModels

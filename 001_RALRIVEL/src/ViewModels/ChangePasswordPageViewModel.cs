@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Policy;
 using Config;
 using Services;
-using Utils;
 using WCCExtensions;
-using DraviRia.Builders;
-using DraviRia.Models;
-using DraviRia.Models.ServiceModels;
 using DraviRia.Extensions;
 using DraviRia.ViewModels;
 using WCCMobileServiceAgent.Services;
@@ -17,7 +12,6 @@ using Bootstrapping;
 using WCCExtensions.Interfaces;
 
 using Factories;
-using ViewModels;
 using Interfaces;
 
 

@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Config;
 using Enums;
 using Interfaces;
-using ViewModels;
 using Xamarin.Forms;
 using DraviRia.Extensions;
 

@@ -5,13 +5,9 @@ using Services;
 using DraviRia;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
-using WCCExtensions.Encryption;
 using Xamarin.Forms;
 using WCCMobileServiceAgent.Services;
-using DraviRia.Services;
 using Enums;
-using ViewModels;
-using DraviRia.Models;
 using DraviRia.Extensions;
 using WCCMobileServiceAgent.Models;
 

@@ -5,7 +5,6 @@ using Services;
 using DraviRia;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
-using WCCExtensions.Encryption;
 using Xamarin.Forms;
 using WCCMobileServiceAgent.Services;
 

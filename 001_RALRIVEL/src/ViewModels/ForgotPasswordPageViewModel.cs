@@ -6,7 +6,6 @@ using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using Xamarin.Forms;
 using WCCMobileServiceAgent.Services;
-using ViewModels;
 
 namespace RALRIVEL.ViewModels
 {

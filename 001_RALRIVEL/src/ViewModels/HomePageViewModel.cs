@@ -7,15 +7,10 @@ using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using Xamarin.Forms;
 using WCCMobileServiceAgent.Services;
-using WCCMobileServiceAgent.Servicers;
 using System.Net.Http;
-using DraviRia.Models;
 using Newtonsoft.Json;
 using DraviRia.Extensions;
-using ViewModels;
 using WCCMobileServiceAgent.Models;
-using DraviRia.Cells;
-using Models;
 
 namespace RALRIVEL.ViewModels
 {

@@ -1,14 +1,12 @@
 using Autofac;
-using DraviRia.Exceptions;
 using WCCMobileServiceAgent.Services;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using RALRIVEL.Extensions;
 using RALRIVEL;
-using RALRIVEL.Interfaces;
-using RALRIVEL.ServiceModels;
 using RALRIVEL.ViewModels;
-using RALRIVEL.Services;
+using Interfaces;
+using Services;
 using Xamarin.Forms;
 using contants = RALRIVEL;
 using Xamarin.Essentials;
@@ -17,8 +15,7 @@ using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using Xamarin.Forms.Maps;
 using DraviRia.Extensions;
-using Styles;
-using RALRIVEL.Factories;
+using Factories;
 
 namespace RALRIVEL.ViewModels
 {

@@ -1,11 +1,10 @@
-using DataObjects;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
 
 using System.Windows.Input;
 using System.Linq;
-using DraviRia.Core;
+using Core;
 using Config;
 
 using DraviRia.ViewModels;
@@ -16,12 +15,6 @@ using Interfaces;
 using System.Collections.ObjectModel;
 using Enums;
 using DraviRia.Extensions;
-using DraviRia.DataManager.TankServiceAgent.Models;
-using DraviRia.Analytics;
-using DataManager;
-using ViewModels;
-using APL;
-using MonthNC;
 using WCCMobileServiceAgent.Models;
 
 using Services;
@@ -303,7 +296,7 @@ namespace RALRIVEL.ViewModels
             }
         }
 
-        private RALRIVEL.Interfaces.IConfiguration config = Xamarin.Forms.DependencyService.Get<RALRIVEL.Interfaces.IConfiguration>();
+        private Interfaces.IConfiguration config = Xamarin.Forms.DependencyService.Get<Interfaces.IConfiguration>();
 
         string _clinicPhoneNumber;
         public string ClinicPhoneNumber

@@ -1,7 +1,5 @@
 using Config;
 using Core;
-using CoreExtensions.Models;
-using DataObjects;
 using Enums;
 using Factories;
 using Interfaces;
@@ -16,17 +14,13 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using DraviRia.ServiceModels.RALRIVELBenefit.Model;
-using WCCMobileServiceAgent.Contracts;
 using DraviRia.Extensions;
 using WCCMobileServiceAgent.Models;
 using WCCMobileServiceAgent.Services;
 using DraviRia.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using DraviRia.Config;
 using Xamarin.Forms.Maps;
-using DraviRia.Enums;
 using WCCExtensions.Interfaces;
 
 namespace RALRIVEL.ViewModels

@@ -1,13 +1,9 @@
 using Interfaces;
-using ViewModels;
-using DraviRia.ServiceModels.Request;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using WCCMobileServiceAgent.Services;
-using RALRIVEL.Services;
 using RALRIVEL.Views;
-using RALRIVEL.VirtualService.Requests;
-using WCCExtensions.Constants;
+using Services;
 using DraviRia;
 
 namespace RALRIVEL.ViewModels

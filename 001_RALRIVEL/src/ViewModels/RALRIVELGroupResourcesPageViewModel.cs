@@ -14,7 +14,6 @@ using Factories;
 using DraviRia.Extensions;
 using WCCExtensions.Interfaces;
 using RALRIVEL.Extensions;
-using DraviRia.Models.Core;
 using Xamarin.Essentials;
 
 namespace RALRIVEL.ViewModels
@@ -54,7 +53,7 @@ namespace RALRIVEL.ViewModels
         }
         public string TextPelralixeRALRIVELServicesHelpdesk
         {
-            get { return config.GetTextPelralixeRALRIVELServicesHelpdesk()[BaseConfiguration.LangNum]; }
+            get { return config.GetTextZalvenexRALRIVELServicesHelpdesk()[BaseConfiguration.LangNum]; }
         }
         public string TextPhone
         {

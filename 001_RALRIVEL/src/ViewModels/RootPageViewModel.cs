@@ -1,11 +1,10 @@
 using Interfaces;
 
-using ViewModels;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using WCCMobileServiceAgent.Services;
-using RALRIVEL.Services;
 using RALRIVEL.Views;
+using Services;
 
 namespace RALRIVEL.ViewModels
 {

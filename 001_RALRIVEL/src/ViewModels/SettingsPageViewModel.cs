@@ -1,9 +1,8 @@
 using Interfaces;
-using ViewModels;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
 using WCCMobileServiceAgent.Services;
-using RALRIVEL.Services;
+using Services;
 
 namespace RALRIVEL.ViewModels
 {

@@ -15,12 +15,9 @@ using System.Windows.Input;
 
 using Core;
 using Config;
-using ViewModels;
 using Services;
 using Enums;
-using DataObjects;
 using Factories;
-using Global;
 using Interfaces;
 using RALRIVEL.Config;
 using DraviRia.ViewModels;
@@ -29,7 +26,6 @@ using DraviRia.Extensions;
 using WCCExtensions.Interfaces;
 using WCCMobileServiceAgent.Services;
 using WCCMobileServiceAgent.Models;
-using DraviRia.Models;
 using Newtonsoft.Json.Linq;
 
 namespace RALRIVEL.ViewModels

@@ -1,9 +1,7 @@
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.Extensions;
 using Microsoft.AppCenter.Analytics;
-using MileTix.Resources;
 using System.Reflection.Emit;
 using ExtendedViews;
 using Converters;

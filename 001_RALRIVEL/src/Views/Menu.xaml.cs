@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RALRIVEL.ExtendedViews;
+using ExtendedViews;
 using Config;
 using Xamarin.Essentials;
 using Autofac;

@@ -1,17 +1,14 @@
 using ExtendedViews;
-using DraviRia.Config;
-using DraviRia.Enums;
-using DraviRia.Models;
+using Config;
+using Enums;
 using Autofac;
 using Xamarin.Forms;
 using DraviRia;
 using Xamarin.Forms.Xaml;
 using DraviRia.Extensions;
-using DraviRia.Extensions.CustomGestures;
 using DraviRia.Extensions.Views;
 using Xamarin.Forms.Internals;
 using Microsoft.AppCenter.Crashes;
-using DraviRia.Enums.Helpers;
 using System.ComponentModel.Design;
 
 namespace RALRIVEL.Views

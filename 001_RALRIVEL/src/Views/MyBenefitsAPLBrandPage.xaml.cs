@@ -1,6 +1,6 @@
 using System;
-using RALRIVEL.Interfaces;
-using RALRIVEL.ExtendedViews;
+using Interfaces;
+using ExtendedViews;
 using RALRIVEL.ViewModels;
 using Xamarin.Forms;
 

@@ -2,15 +2,12 @@ using ExtendedViews;
 using RALRIVEL.Extensions;
 using RALRIVEL.ViewModels;
 using DraviRia.Extensions;
-using DraviRia.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ViewModelBase = DraviRia.ViewModels.ViewModelBase;
-using DraviRia.Extensions.Controls;
 using DraviRia.Extensions.Views;
-using DraviRia.Config;
-using RALRIVEL.Controls;
-using DraviRia.Enums;
+using Config;
+using Enums;
 
 namespace RALRIVEL.Views
 {

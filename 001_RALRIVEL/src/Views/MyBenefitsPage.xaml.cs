@@ -1,5 +1,6 @@
 using Config;
 
+using RALRIVEL.ViewModels;
 using Core;
 
 using Interfaces;
@@ -15,7 +16,6 @@ using Xamarin.Forms.Xaml;
 
 using ExtendedViews;
 
-using RALRIVEL.ViewModels;
 
 using DraviRia.Extensions.Views;
 

@@ -1,25 +1,13 @@
 using ExtendedViews;
 using DraviRia.ViewModels;
-using DraviRia.MVVMBase;
-using MileTix.Resources;
 using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
-using MileTix.Extensions;
-using MileTix.ViewModels;
-using MileTix.Views;
-using MileTix;
-using MileTix.Converters;
-using DraviRia.Models.Coach;
-using DraviRia.MobileServiceAgent;
 using Services = ServiceLocator.ServiceLocator;
 using Autofac;
 using System.Net.Http;
 using Lottie.Forms;
-using DraviRia.DataStore.Abstract;
-using MileTix.ViewModels.HealthData;
-using MileTix.ViewModels.Reminders;
 using RoundedCornerView = DraviRia.Extensions.Views.RoundedCornerView;
 using iOSCell = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Cell;
 

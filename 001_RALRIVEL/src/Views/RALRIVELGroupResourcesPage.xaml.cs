@@ -6,10 +6,7 @@ using Config;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using RALRIVEL.ViewModels;
 using DraviRia.Extensions;
-using DraviRia.Models;
-using DraviRia.MobileServiceAgent;
 
 namespace RALRIVEL.Views
 {

@@ -9,7 +9,6 @@ using System.Linq;
 
 using Xamarin.Forms;
 using Interfaces;
-using ExtendedViews.RadioChecks;
 using DraviRia.Views;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;

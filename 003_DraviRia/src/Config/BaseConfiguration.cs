@@ -2,7 +2,7 @@ using Core;
 using Enums;
 using DraviRia.Extensions;
 using Interfaces;
-using TELMEVOExtensions.Interfaces;
+using WCCExtensions.Interfaces;
 using System;
 using System.Diagnostics;
 using System.Linq;

@@ -1,5 +1,5 @@
 using System;
-using DraviRia.Interfaces;
+using Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 

@@ -1,4 +1,4 @@
-using DraviRia.Core;
+using Core;
 
 namespace DraviRia.Extensions
 {

@@ -5,10 +5,10 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
-using DraviRia.Config;
-using DraviRia.Core;
-using DraviRia.Enums;
-using DraviRia.Interfaces;
+using Config;
+using Core;
+using Enums;
+using Interfaces;
 
 
 namespace DraviRia.Extensions
@@ -92,7 +92,7 @@ namespace DraviRia.Extensions
             {
                 if (value == null)
                 {
-                    Xamarin.Forms.DependencyService.Get<DraviRia.Interfaces.ISecureStorage>().Reset();
+                    Xamarin.Forms.DependencyService.Get<Interfaces.ISecureStorage>().Reset();
                 }
                 _currentUser = value;
             }
@@ -292,7 +292,7 @@ namespace DraviRia.Extensions
         Camera
     }
 
-    public class WebAppleSignInHandler : TELMEVOExtensions.Interfaces.IAppleSignIn
+    public class WebAppleSignInHandler : WCCExtensions.Interfaces.IAppleSignIn
     {
         string currentState;
         string currentNonce;

@@ -1,23 +1,16 @@
 using System;
-using DraviRia.Config;
-using DraviRia.Factories;
-using DraviRia.Models;
-using DraviRia.ServiceModels;
-using DraviRia.Services;
-using DraviRia.Interfaces;
+using Config;
+using Factories;
+using Services;
+using Interfaces;
 using XLabs.Forms.Mvvm;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.MobileServiceAgent;
-using TELMEVOMobileServiceAgent.Services;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Services;
 using Newtonsoft.Json;
-using DraviRia.ServiceModels.Requests;
-using DraviRia.ServiceModels.Requests.Card;
 using System.ComponentModel.Design.Serialization;
 using DraviRia.Views;
-using DraviRia.Enums;
+using Enums;
 using System.Security.Cryptography.X509Certificates;
-using DraviRia.ServiceModels.Requests.RALRIVEL;
-using DraviRia.ServiceModels.Responses.Benefit;
 using Xamarin.Forms;
 
 namespace DraviRia.ViewModels
@@ -27,7 +20,7 @@ namespace DraviRia.ViewModels
 		public BaseAddEBTAccountPageViewModel()
 		{
 		}
-		public BaseAddEBTAccountPageViewModel(Services.INavigator navigator, TELMEVOMobileServiceAgent.Services.IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory, IThemeManager themeManager, TELMEVOExtensions.Interfaces.IAnalyticsReport analyticsreport, IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
+		public BaseAddEBTAccountPageViewModel(Services.INavigator navigator, WCCMobileServiceAgent.Services.IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory, IThemeManager themeManager, WCCExtensions.Interfaces.IAnalyticsReport analyticsreport, IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
 		{
 			Title = BaseConfiguration.TextAddCard[BaseConfiguration.LangNum];
 

@@ -8,16 +8,15 @@
  * records the current version as the previous one, which changes the range the next request sends.
  */
 using Core;
-using DraviRia.Config;
-using DraviRia.Enums;
+using Config;
+using Enums;
 using DraviRia.Extensions;
-using DraviRia.Factories;
-using DraviRia.Interfaces;
-using DraviRia.Models;
-using DraviRia.Services;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOMobileServiceAgent.Services;
+using Factories;
+using Interfaces;
+using Services;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Services;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -453,7 +452,7 @@ namespace DraviRia.ViewModels
             }
             else
             {
-                TELMEVOPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
+                WCCPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
             }
             IsBusy = false;
         }
@@ -469,7 +468,7 @@ namespace DraviRia.ViewModels
             if (CarouselViewPosition < _releaseNote.Count-1)
                 CarouselViewPosition++;
             else
-                TELMEVOPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
+                WCCPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
         }
 
         /// <summary>
@@ -499,7 +498,7 @@ namespace DraviRia.ViewModels
             get
             {
                 return new Command(async () =>
-                {  TELMEVOPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
+                {  WCCPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
                 });
             }
         }

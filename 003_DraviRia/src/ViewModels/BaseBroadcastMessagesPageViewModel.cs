@@ -7,15 +7,15 @@
  * messages named for this page trigger refresh and cleanup.
  */
 using Core;
-using DraviRia.Config;
-using DraviRia.Enums;
+using Config;
+using Enums;
 using DraviRia.Extensions;
-using DraviRia.Factories;
-using DraviRia.Interfaces;
-using DraviRia.Services;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOMobileServiceAgent.Services;
+using Factories;
+using Interfaces;
+using Services;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Services;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;

@@ -76,9 +76,9 @@ namespace DraviRia.ViewModels
                 if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
                 {
                     await Application.Current.MainPage.DisplayAlert(
-                        DraviRia.Config.BaseConfiguration.TextAlert[DraviRia.Config.BaseConfiguration.LangNum],
-                        DraviRia.Config.BaseConfiguration.TextNocameraavailable[DraviRia.Config.BaseConfiguration.LangNum],
-                        DraviRia.Config.BaseConfiguration.TextOK[DraviRia.Config.BaseConfiguration.LangNum]);
+                        Config.BaseConfiguration.TextAlert[Config.BaseConfiguration.LangNum],
+                        Config.BaseConfiguration.TextNocameraavailable[Config.BaseConfiguration.LangNum],
+                        Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
                     Config.BaseConfiguration.IsCancel = true;
                     return null;
                 }
@@ -130,9 +130,9 @@ namespace DraviRia.ViewModels
                 if (!CrossMedia.Current.IsPickPhotoSupported)
                 {
                     await Application.Current.MainPage.DisplayAlert(
-                        DraviRia.Config.BaseConfiguration.TextAlert[DraviRia.Config.BaseConfiguration.LangNum],
-                        DraviRia.Config.BaseConfiguration.TextYourdevicedoesnotcurrentlysupportthisfunctionality[DraviRia.Config.BaseConfiguration.LangNum],
-                        DraviRia.Config.BaseConfiguration.TextOK[DraviRia.Config.BaseConfiguration.LangNum]);
+                        Config.BaseConfiguration.TextAlert[Config.BaseConfiguration.LangNum],
+                        Config.BaseConfiguration.TextYourdevicedoesnotcurrentlysupportthisfunctionality[Config.BaseConfiguration.LangNum],
+                        Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
                     Config.BaseConfiguration.IsCancel = true;
                     return false;
                 }

@@ -6,17 +6,16 @@ using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using XLabs.Forms.Commands;
 
-using DraviRia.Config;
-using DraviRia.Enums;
-using DraviRia.Factories;
-using DraviRia.Interfaces;
-using DraviRia.Services;
+using Config;
+using Enums;
+using Factories;
+using Interfaces;
+using Services;
 using DraviRia.Extensions;
 
-using TELMEVOMobileServiceAgent.Services;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOMobileServiceAgent.Models.ServiceModels;
+using WCCMobileServiceAgent.Services;
+using WCCMobileServiceAgent.Models;
+using WCCExtensions.Interfaces;
 
 
 namespace DraviRia.ViewModels
@@ -168,9 +167,9 @@ namespace DraviRia.ViewModels
 
             if(requestType == WebServiceRequestType.CHANGEPASSWORD)
             {
-				var md5HashOCPassword = TELMEVOExtensions.Helper.MD5.GetMd5Bytes(this.CurrentPassword);
+				var md5HashOCPassword = WCCExtensions.Helper.MD5.GetMd5Bytes(this.CurrentPassword);
 				var encodedOCP = Base64Encode(md5HashOCPassword);
-				var md5HashNewPassword = TELMEVOExtensions.Helper.MD5.GetMd5Bytes(this.Password);
+				var md5HashNewPassword = WCCExtensions.Helper.MD5.GetMd5Bytes(this.Password);
 				var encodedNP = Base64Encode(md5HashNewPassword);
 				parameters.Add("Token", CurrentUserSingleton.Instance.CurrentUser?.UserToken);
 				parameters.Add("CurrentPassword", encodedOCP);
@@ -191,7 +190,7 @@ namespace DraviRia.ViewModels
 
                 if (result != null)
                 {                    
-                    await _dialogProvider.DisplayAlert(DraviRia.Config.BaseConfiguration.TextSuccess[(int)DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextPasswordchangedsuccessfully[(int)DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextOK[(int)DraviRia.Config.BaseConfiguration.LangNum]);
+                    await _dialogProvider.DisplayAlert(Config.BaseConfiguration.TextSuccess[(int)Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextPasswordchangedsuccessfully[(int)Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextOK[(int)Config.BaseConfiguration.LangNum]);
                                 
                     if (Application.Current.Properties.ContainsKey("login.Password"))
 					{
@@ -208,7 +207,7 @@ namespace DraviRia.ViewModels
 				else
 				{
 					var iConfiguration = DependencyService.Get<IConfiguration>();
-					await _dialogProvider.DisplayAlert(DraviRia.Config.BaseConfiguration.TextFailure[(int)DraviRia.Config.BaseConfiguration.LangNum], iConfiguration.GetTextChangePasswordIsFailed()[ DraviRia.Config.BaseConfiguration.LangNum ] + ". " + DraviRia.Config.BaseConfiguration.TextPlease[(int)DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Texttryagain[(int)DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextOK[(int)DraviRia.Config.BaseConfiguration.LangNum]);
+					await _dialogProvider.DisplayAlert(Config.BaseConfiguration.TextFailure[(int)Config.BaseConfiguration.LangNum], iConfiguration.GetTextChangePasswordIsFailed()[ Config.BaseConfiguration.LangNum ] + ". " + Config.BaseConfiguration.TextPlease[(int)Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Texttryagain[(int)Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextOK[(int)Config.BaseConfiguration.LangNum]);
 				}                
             
         }

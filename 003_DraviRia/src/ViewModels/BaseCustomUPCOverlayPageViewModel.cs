@@ -2,16 +2,14 @@ using System;
 using System.Windows.Input;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Config;
+using WCCExtensions.Interfaces;
+using Config;
 using DraviRia.Extensions;
-using DraviRia.Enums;
-using DraviRia.Factories;
-using DraviRia.Services;
-using TELMEVOMobileServiceAgent.Services;
-using DraviRia.Interfaces;
-using DraviRia.Models;
-using DraviRia.Pages;
+using Enums;
+using Factories;
+using Services;
+using WCCMobileServiceAgent.Services;
+using Interfaces;
 
 namespace DraviRia.ViewModels {
 	public class BaseCustomUPCOverlayPageViewModel : BaseViewModel {

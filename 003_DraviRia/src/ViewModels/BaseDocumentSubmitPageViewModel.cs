@@ -1,12 +1,12 @@
 using System.ComponentModel;
 using System.Windows.Input;
 using Xamarin.Forms;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Services;
-using DraviRia.Factories;
-using TELMEVOMobileServiceAgent.Services;
-using DraviRia.Interfaces;
-using DraviRia.Config;
+using WCCExtensions.Interfaces;
+using Services;
+using Factories;
+using WCCMobileServiceAgent.Services;
+using Interfaces;
+using Config;
 
 namespace DraviRia.ViewModels {
     public class BaseDocumentSubmitPageViewModel : INotifyPropertyChanged {

@@ -1,15 +1,14 @@
 using System;
-using TELMEVOMobileServiceAgent.Services;
+using WCCMobileServiceAgent.Services;
 using System.Windows.Input;
-using DraviRia.Services;
-using DraviRia.Config;
-using DraviRia.Interfaces;
-using DraviRia.Factories;
-using TELMEVOMobileServiceAgent.Exceptions;
-using DraviRia.Models;
+using Services;
+using Config;
+using Interfaces;
+using Factories;
+using WCCMobileServiceAgent.Exceptions;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Enums;
+using WCCExtensions.Interfaces;
+using Enums;
 
 using Xamarin.Forms;
 using System.Threading.Tasks;
@@ -197,7 +196,7 @@ namespace DraviRia.ViewModels
                     await _navigation.PopAsync();
 
                     MessagingCenter.Send<string, MobileUser>("FBLogin", "FBUser", FBuser);
-            } catch (TELMEVOLoginException ex) {
+            } catch (WCCLoginException ex) {
                 _error = ex;
                 MobileUser fbFailed = new MobileUser();
                 MessagingCenter.Send<string, bool>("SocialProcess", "SocialProcess", false);

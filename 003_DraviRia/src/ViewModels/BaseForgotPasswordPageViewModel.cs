@@ -1,4 +1,3 @@
-using DraviRia.Models;
 using System;
 using System.Collections.Generic;
 using System.Security;
@@ -7,16 +6,14 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using Xamarin.Forms;
 
-using DraviRia.Services;
-using TELMEVOMobileServiceAgent.Services;
-using DraviRia.Interfaces;
-using DraviRia.Factories;
-using TELMEVOExtensions.Interfaces;
-using Core = DraviRia.Models.Core;
-using MigrationServices = DraviRia.Models.MigrationServices;
+using Services;
+using WCCMobileServiceAgent.Services;
+using Interfaces;
+using Factories;
+using WCCExtensions.Interfaces;
 using ExtendedViews;
-using TELMEVOMobileServiceAgent.Models;
-using DraviRia.Enums;
+using WCCMobileServiceAgent.Models;
+using Enums;
 
 namespace DraviRia.ViewModels
 {
@@ -285,7 +282,7 @@ namespace DraviRia.ViewModels
             }
             else if (requestType == WebServiceRequestType.CHANGEPASSWORD)
             {
-                var md5 = Base64Encode(TELMEVOExtensions.Helper.MD5.GetMd5Bytes(Password));
+                var md5 = Base64Encode(WCCExtensions.Helper.MD5.GetMd5Bytes(Password));
                 rm.Add("Token", UserToken);
                 rm.Add("OldPassword", "");
                 rm.Add("NewPassword",md5);

@@ -1,19 +1,18 @@
 using System;
 using System.Threading.Tasks;
-using TELMEVOMobileServiceAgent.Exceptions;
+using WCCMobileServiceAgent.Exceptions;
 using ExtendedViews;
 using Xamarin.Forms;
 using System.Windows.Input;
 using Xamarin.Essentials;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOExtensions.Helper;
+using WCCExtensions.Interfaces;
+using WCCExtensions.Helper;
 using DraviRia.Extensions;
 using System.Text.RegularExpressions;
-using DraviRia.Enums;
+using Enums;
 
 namespace DraviRia.ViewModels
 {
-    public delegate void RefreshShowHideIcon();
 
     public class BaseLoginPageViewModel : BaseViewModel
     {
@@ -228,11 +227,11 @@ namespace DraviRia.ViewModels
         public bool IsiOS => Device.RuntimePlatform == "iOS";
         public BaseLoginPageViewModel(
             Services.INavigator navigator,
-            TELMEVOMobileServiceAgent.Services.IService service,
+            WCCMobileServiceAgent.Services.IService service,
             Interfaces.IDialogProvider dialogProvider,
             Factories.IViewFactory viewFactory,
             Interfaces.IThemeManager themeManager,
-            TELMEVOExtensions.Interfaces.IAnalyticsReport analyticsreport,
+            WCCExtensions.Interfaces.IAnalyticsReport analyticsreport,
             Interfaces.IAppContext appContext
             )
             : base(
@@ -251,7 +250,7 @@ namespace DraviRia.ViewModels
             appContext.DefaultMenuType = MenuType.HOME;
             var config = Xamarin.Forms.DependencyService.Get<Interfaces.IConfiguration>();
             IsEnableLoginUPCScan = config.EnableLoginUPCScan;
-            var helper = Xamarin.Forms.DependencyService.Get<DraviRia.Interfaces.IHelper>();
+            var helper = Xamarin.Forms.DependencyService.Get<Interfaces.IHelper>();
             if (helper != null)
             {
                 var d = helper.DeviceNotchIsAvailable;
@@ -383,8 +382,8 @@ namespace DraviRia.ViewModels
 
             var config = Xamarin.Forms.DependencyService.Get<Interfaces.IConfiguration>();
 
-            var securestorage = Xamarin.Forms.DependencyService.Get<DraviRia.Interfaces.ISecureStorage>();
-            var helper = Xamarin.Forms.DependencyService.Get<DraviRia.Interfaces.IHelper>();
+            var securestorage = Xamarin.Forms.DependencyService.Get<Interfaces.ISecureStorage>();
+            var helper = Xamarin.Forms.DependencyService.Get<Interfaces.IHelper>();
 
             IsEnableLoginUPCScan = config.EnableLoginUPCScan;
             OnPropertyChanged("IsEnableLoginUPCScan");
@@ -420,7 +419,7 @@ namespace DraviRia.ViewModels
                 }
                 else
                 {
-                    var config1 = DependencyService.Get<DraviRia.Interfaces.IConfiguration>();
+                    var config1 = DependencyService.Get<Interfaces.IConfiguration>();
                     config1.DisableUPCScanAnimation = false;
                 }
             }
@@ -505,7 +504,7 @@ namespace DraviRia.ViewModels
         public override bool OnBackButtonPressed()
         {
             if (Device.RuntimePlatform == Device.Android)
-                DependencyService.Get<TELMEVOExtensions.Interfaces.IAppHelper>().CloseApp();
+                DependencyService.Get<WCCExtensions.Interfaces.IAppHelper>().CloseApp();
             return true;
         }
         public async Task AppleSignInURLRefreshAsync()
@@ -555,7 +554,7 @@ namespace DraviRia.ViewModels
 
             IsBusy = true;
 
-            TELMEVOMobileServiceAgent.Models.RequestParams requestParams = new TELMEVOMobileServiceAgent.Models.RequestParams();
+            WCCMobileServiceAgent.Models.RequestParams requestParams = new WCCMobileServiceAgent.Models.RequestParams();
             var passwordEncoded = Base64Encode(MD5.GetMd5Bytes(Password));
 
             var config = DependencyService.Get<Interfaces.IConfiguration>();
@@ -644,7 +643,7 @@ namespace DraviRia.ViewModels
                 UserName = "";
                 Password = "";
             }
-            catch (TELMEVOLoginException exln)
+            catch (WCCLoginException exln)
             {
                 _error = exln;
                 ShowError();
@@ -687,7 +686,7 @@ namespace DraviRia.ViewModels
             Core.MobileUser responseUser = null;
             try
             {
-                TELMEVOMobileServiceAgent.Models.RequestParams requestParams = new TELMEVOMobileServiceAgent.Models.RequestParams();
+                WCCMobileServiceAgent.Models.RequestParams requestParams = new WCCMobileServiceAgent.Models.RequestParams();
                 var config = DependencyService.Get<Interfaces.IConfiguration>();
                 var helper = DependencyService.Get<Interfaces.IHelper>();
                 var password = String.Empty;
@@ -722,7 +721,7 @@ namespace DraviRia.ViewModels
                     Config.BaseConfiguration.RegistrationId;
                 navigationType = LoginResponseType.RALRIVELLoginAuthorized;
             }
-            catch (TELMEVONotAvailableException wcna)
+            catch (WCCNotAvailableException wcna)
             {
                 _error = wcna;
                 navigationType = LoginResponseType.SocialLoginError;
@@ -731,7 +730,7 @@ namespace DraviRia.ViewModels
                 SocialSignIn = "";
                 IsSocialSignInProcess = false;
             }
-            catch (TELMEVOLoginException exln)
+            catch (WCCLoginException exln)
             {
                 _error = exln;
                 navigationType = LoginResponseType.RALRIVELLoginUnAuthorized;
@@ -782,7 +781,7 @@ namespace DraviRia.ViewModels
             CurrentUserSingleton.CurrentLoginType = CurrentUser.UserLoginType;
             CurrentUserSingleton.CurrentLoginUserID = CurrentUser.UserID;
             CurrentUserSingleton.CurrentLoginUserEmail = CurrentUser.Email;
-            TELMEVOPush(Enums.NavigationType.SIGNUPNAVIGATION);
+            WCCPush(Enums.NavigationType.SIGNUPNAVIGATION);
             IsSocialLoginBusy = false;
             SocialSignIn = "";
             IsSocialSignInProcess = false;
@@ -873,7 +872,7 @@ namespace DraviRia.ViewModels
                     Password = "";
                     CurrentUserSingleton.CurrentLoginType = Enums.UserLoginType.WCCMOBILE;
                     _iAppContext.IsSocialLoginProcess = false;
-                    TELMEVOPush(Enums.NavigationType.SIGNUPNAVIGATION);
+                    WCCPush(Enums.NavigationType.SIGNUPNAVIGATION);
                 });
             }
         }
@@ -884,7 +883,7 @@ namespace DraviRia.ViewModels
             {
                 return new Command(async () =>
                 {
-                    TELMEVOPush(Enums.NavigationType.MYNEXTAPPOINTMENTNAVIGATION);
+                    WCCPush(Enums.NavigationType.MYNEXTAPPOINTMENTNAVIGATION);
                 });
             }
         }
@@ -901,7 +900,7 @@ namespace DraviRia.ViewModels
                         return;
                     }
                     CurrentUserSingleton.CurrentLoginType = Enums.UserLoginType.WCCMOBILE;
-                    TELMEVOPush(Enums.NavigationType.FORGOTPASSWORDNAVIGATION);
+                    WCCPush(Enums.NavigationType.FORGOTPASSWORDNAVIGATION);
                 });
             }
         }
@@ -932,7 +931,7 @@ namespace DraviRia.ViewModels
             {
                 return new Command(async () =>
                 {
-                    TELMEVOPush(Enums.NavigationType.SETTINGSNAVIGATION);
+                    WCCPush(Enums.NavigationType.SETTINGSNAVIGATION);
                 });
             }
         }
@@ -987,7 +986,7 @@ namespace DraviRia.ViewModels
                     }
                     catch (Exception)
                     { }
-                    TELMEVOPush(Enums.NavigationType.CLINICSNAVIGATION);
+                    WCCPush(Enums.NavigationType.CLINICSNAVIGATION);
                 });
             }
         }
@@ -1023,7 +1022,7 @@ namespace DraviRia.ViewModels
                     catch (Exception)
                     { }
                     Config.BaseConfiguration.FarmersMarketsOnly = false;
-                    TELMEVOPush(Enums.NavigationType.STORESNAVIGATION);
+                    WCCPush(Enums.NavigationType.STORESNAVIGATION);
                 });
             }
         }
@@ -1039,7 +1038,7 @@ namespace DraviRia.ViewModels
                         ShowAlert(Config.BaseConfiguration.TextNotSupportedAppVersionMessage[Config.BaseConfiguration.LangNum], Enums.AlertType.FORCEUPDATE);
                         return;
                     }
-                    TELMEVOPush(Enums.NavigationType.WICRESOURCESNAVIGATION);
+                    WCCPush(Enums.NavigationType.WICRESOURCESNAVIGATION);
                 });
             }
         }
@@ -1055,7 +1054,7 @@ namespace DraviRia.ViewModels
                         ShowAlert(Config.BaseConfiguration.TextNotSupportedAppVersionMessage[Config.BaseConfiguration.LangNum], Enums.AlertType.FORCEUPDATE);
                         return;
                     }
-                    TELMEVOPush(Enums.NavigationType.FACEBOOKNONAUTHNAVIGATION);
+                    WCCPush(Enums.NavigationType.FACEBOOKNONAUTHNAVIGATION);
                 });
             }
         }
@@ -1118,7 +1117,7 @@ namespace DraviRia.ViewModels
         {
             CurrentUserSingleton.Instance.CurrentUser = new Core.MobileUser();
             CurrentUserSingleton.Instance.CurrentUser.MenuTypePriorToCamera = Enums.MenuType.LOGOUT;
-            TELMEVOPush(Enums.NavigationType.UPCSCANNAVIGATION);
+            WCCPush(Enums.NavigationType.UPCSCANNAVIGATION);
         }
 
         protected async void ShowError()

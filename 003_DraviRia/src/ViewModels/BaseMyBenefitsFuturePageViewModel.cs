@@ -5,22 +5,15 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Rg.Plugins.Popup.Services;
-using Fonts = DraviRia.Core.FontelloGlyphs;
-using TELMEVOMobileServiceAgent.Models;
-using Core = DraviRia.Core;
-using Constant = DraviRia.Config.BaseConfiguration;
-using DraviRia.Models;
+using WCCMobileServiceAgent.Models;
+using Constant = Config.BaseConfiguration;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOExtensions.Helper;
-using Enums = DraviRia.Enums;
-using static DraviRia.Enums.Common;
-using DraviRia.Factories;
-using DraviRia.Services;
-using DraviRia.Interfaces;
-using TELMEVOMobileServiceAgent.Services;
-using static DraviRia.ViewModels.BaseScanUPCViewModel;
-using TELMEVOExtensions.Entity;
+using WCCExtensions.Interfaces;
+using WCCExtensions.Helper;
+using Factories;
+using Services;
+using Interfaces;
+using WCCMobileServiceAgent.Services;
 
 
 namespace DraviRia.ViewModels
@@ -931,15 +924,15 @@ namespace DraviRia.ViewModels
         private async void ShowAPLBrand()
         {
             _iAnalyticsReport.LogMethodEvent(Constant.TextBenefits[0], "ShowAPLBrand");
-            TELMEVOPush(Enums.NavigationType.MYBENEFITDETAILNAVIGATION);
+            WCCPush(Enums.NavigationType.MYBENEFITDETAILNAVIGATION);
             if (BenefitItems != null && BenefitItems.Items != null)
             {
                 BenefitItems.Items.Clear();
             }            
             BenefitsPeriod = "";
-            if (IsShowingErrorForType[Enums.ExceptionType.TELMEVOInternetException.Value])
+            if (IsShowingErrorForType[Enums.ExceptionType.WCCInternetException.Value])
             {
-                var commonMessages = DependencyService.Get<DraviRia.Interfaces.IMessages>();
+                var commonMessages = DependencyService.Get<Interfaces.IMessages>();
                 TextNobenefitsareavailable = commonMessages.TextForInternetConnectionisnotavailable;
             }
             else
@@ -1009,9 +1002,9 @@ namespace DraviRia.ViewModels
                     BenefitItems.Items.Clear();
                 }
                 BenefitsPeriod = "";
-                if (IsShowingErrorForType[Enums.ExceptionType.TELMEVOInternetException.Value])
+                if (IsShowingErrorForType[Enums.ExceptionType.WCCInternetException.Value])
                 {
-                    var commonMessages = DependencyService.Get<DraviRia.Interfaces.IMessages>();
+                    var commonMessages = DependencyService.Get<Interfaces.IMessages>();
                     TextNobenefitsareavailable = commonMessages.TextForInternetConnectionisnotavailable;
                 }
                 else
@@ -1020,7 +1013,7 @@ namespace DraviRia.ViewModels
                 }
                 ShowDefaultMessage = false;
                 CurrentUserSingleton.Instance.CurrentUser.MenuTypePriorToCamera = Enums.MenuType.MYBENEFITS;
-                TELMEVOPush(Enums.NavigationType.UPCSCANNAVIGATION);
+                WCCPush(Enums.NavigationType.UPCSCANNAVIGATION);
             }
             else
             {

@@ -2,22 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using DraviRia.Interfaces;
-using DraviRia.Models;
+using Interfaces;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Enums;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOMobileServiceAgent.Models;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Models;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using DraviRia.Services;
-using DraviRia.Extensions.Managers;
+using Services;
 using System.ComponentModel;
-using TELMEVOExtensions.Helper;
+using WCCExtensions.Helper;
 using System.Diagnostics;
 using System.Windows.Input;
-using DraviRia.Enums;
-using DataObjects;
+using Enums;
 using Core;
 
 namespace DraviRia.ViewModels
@@ -352,7 +348,7 @@ namespace DraviRia.ViewModels
                                 BenefitItems.Items.Clear();
                             }
                             BenefitsPeriod = "";
-                            if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+                            if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
                             {
                                 IMessages TempMessageManager = DependencyService.Get<IMessages>();
                                 TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -416,7 +412,7 @@ namespace DraviRia.ViewModels
 
         #region CONSTRUCTORS
 
-        public BaseMyBenefitsPageViewModel(INavigator navigator, TELMEVOMobileServiceAgent.Services.IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory
+        public BaseMyBenefitsPageViewModel(INavigator navigator, WCCMobileServiceAgent.Services.IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory
             , IThemeManager themeManager, IAnalyticsReport analyticsreport, IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
         {
             Title = Config.BaseConfiguration.TextBenefits[Config.BaseConfiguration.LangNum];
@@ -677,7 +673,7 @@ namespace DraviRia.ViewModels
             {
                 IsNotEmpty = false;
 
-                if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+                if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
                 {
                     IMessages TempMessageManager = DependencyService.Get<IMessages>();
                     TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -788,7 +784,7 @@ namespace DraviRia.ViewModels
                 else
                 {
                     BenefitsPeriod = "";
-                    if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+                    if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
                     {
                         IMessages TempMessageManager = DependencyService.Get<IMessages>();
                         TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -804,7 +800,7 @@ namespace DraviRia.ViewModels
             else
             {
                 BenefitsPeriod = "";
-                if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+                if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
                 {
                     IMessages TempMessageManager = DependencyService.Get<IMessages>();
                     TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -1130,7 +1126,7 @@ namespace DraviRia.ViewModels
         private async void ShowAPLBrand()
         {
             _iAnalyticsReport.LogMethodEvent(Config.BaseConfiguration.TextBenefits[0], "ShowAPLBrand");
-            TELMEVOPush(NavigationType.MYBENEFITDETAILNAVIGATION);
+            WCCPush(NavigationType.MYBENEFITDETAILNAVIGATION);
 
             if (BenefitItems != null && BenefitItems.Items != null)
             {
@@ -1139,7 +1135,7 @@ namespace DraviRia.ViewModels
 
             BenefitsPeriod = "";
 
-            if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+            if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
             {
                 IMessages TempMessageManager = DependencyService.Get<IMessages>();
                 TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -1202,7 +1198,7 @@ namespace DraviRia.ViewModels
                 }
                 BenefitsPeriod = "";
 
-                if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+                if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
                 {
                     IMessages TempMessageManager = DependencyService.Get<IMessages>();
                     TextNobenefitsareavailable = TempMessageManager.TextForInternetConnectionisnotavailable;
@@ -1219,7 +1215,7 @@ namespace DraviRia.ViewModels
                 IConfiguration config = DependencyService.Get<IConfiguration>();
                 if (config.EnableCustomBenefitUPCScanNavigation)
                 {
-                    TELMEVOPush(NavigationType.UPCSCANNAVIGATION);
+                    WCCPush(NavigationType.UPCSCANNAVIGATION);
                 }
                 else
                 {
@@ -1243,7 +1239,7 @@ namespace DraviRia.ViewModels
             {
                 return new Command(async () =>
                 {
-                    TELMEVOPush(NavigationType.MYBENEFITSMONTHSNAVIGATION);
+                    WCCPush(NavigationType.MYBENEFITSMONTHSNAVIGATION);
                 });
             }
         }

@@ -1,14 +1,13 @@
 using System;
-using DraviRia.Config;
-using DraviRia.Factories;
-using DraviRia.Interfaces;
-using DraviRia.Model;
-using TELMEVOExtensions;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Enums;
-using TELMEVOMobileServiceAgent.Services;
+using Config;
+using Factories;
+using Interfaces;
+using WCCExtensions;
+using WCCExtensions.Interfaces;
+using Enums;
+using WCCMobileServiceAgent.Services;
 using Xamarin.Forms;
-using DraviRia.Services;
+using Services;
 
 namespace DraviRia.ViewModels
 {

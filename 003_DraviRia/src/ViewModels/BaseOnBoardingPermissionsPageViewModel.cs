@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DraviRia.Config;
-using DraviRia.Factories;
+using Config;
+using Factories;
 using DraviRia.Extensions;
-using DraviRia.Interfaces;
-using DraviRia.Model;
-using TELMEVOExtensions;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Enums;
-using TELMEVOMobileServiceAgent.Services;
+using Interfaces;
+using WCCExtensions;
+using WCCExtensions.Interfaces;
+using Enums;
+using WCCMobileServiceAgent.Services;
 using Xamarin.Forms;
-using DraviRia.Services;
+using Services;
 using System.Windows.Input;
 using Xamarin.Essentials;
 
@@ -149,7 +148,7 @@ namespace DraviRia.ViewModels
                 Application.Current.SavePropertiesAsync();
 
                 IsPermissionsInProcess = false;
-                TELMEVOPush(NavigationType.LOGINNAVIGATION);
+                WCCPush(NavigationType.LOGINNAVIGATION);
             }
         }
 

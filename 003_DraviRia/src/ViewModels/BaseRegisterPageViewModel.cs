@@ -6,18 +6,18 @@ using Xamarin.Forms;
 using Xamarin.Essentials;
 using System.Linq;
 
-using DraviRia.Services;
-using DraviRia.Interfaces;
-using DraviRia.Core;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOMobileServiceAgent.Services;
-using TELMEVOMobileServiceAgent.Exceptions;
-using DraviRia.Factories;
+using Services;
+using Interfaces;
+using Core;
+using WCCMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Services;
+using WCCMobileServiceAgent.Exceptions;
+using Factories;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Helper;
-using DraviRia.Enums;
+using WCCExtensions.Helper;
+using Enums;
 using System.Collections.Generic;
-using TELMEVOExtensions.Interfaces;
+using WCCExtensions.Interfaces;
 
 namespace DraviRia.ViewModels
 {
@@ -27,98 +27,98 @@ namespace DraviRia.ViewModels
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextConfirmPassword[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextConfirmPassword[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextEnterpassword
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextPassword[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextPassword[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextEntereRALRIVELCardNumber
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextEnter[DraviRia.Config.BaseConfiguration.LangNum] + " " + config.GetTexteRALRIVELCardNumber()[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextEnter[Config.BaseConfiguration.LangNum] + " " + config.GetTexteRALRIVELCardNumber()[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextEnterCardholderBirthDate
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextBirthDate[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextBirthDate[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextEntermailingaddresszipcode
         {
             get
             {
-                return config.GetTextMailingAddressZipCode()[DraviRia.Config.BaseConfiguration.LangNum];
+                return config.GetTextMailingAddressZipCode()[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextEmail
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextEmail[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextEmail[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextPassword
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextPassword[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextPassword[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextConfirmPassword
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextConfirmPassword[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextConfirmPassword[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextBirthDate
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextBirthDate[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextBirthDate[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextAddress
         {
             get
             {
-                return config.GetTextMailingAddressZipCode()[DraviRia.Config.BaseConfiguration.LangNum];
+                return config.GetTextMailingAddressZipCode()[Config.BaseConfiguration.LangNum];
             }
         }
         public string TexteRALRIVELCardNumber
         {
             get
             {
-                return config.GetTexteRALRIVELCardNumber()[DraviRia.Config.BaseConfiguration.LangNum];
+                return config.GetTexteRALRIVELCardNumber()[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextCardNumber
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextCardNumber[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextCardNumber[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextCardholderBirthDate
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextCardholderBirthDate[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextCardholderBirthDate[Config.BaseConfiguration.LangNum];
             }
         }
         public string TextMailingAddressZipCode
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextMailingAddressZipCode[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextMailingAddressZipCode[Config.BaseConfiguration.LangNum];
             }
         }
 
@@ -126,7 +126,7 @@ namespace DraviRia.ViewModels
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.TextRegister[DraviRia.Config.BaseConfiguration.LangNum];
+                return Config.BaseConfiguration.TextRegister[Config.BaseConfiguration.LangNum];
             }
         }
 
@@ -134,7 +134,7 @@ namespace DraviRia.ViewModels
         {
             get
             {
-                return DraviRia.Config.BaseConfiguration.RegisterPageIcon;
+                return Config.BaseConfiguration.RegisterPageIcon;
             }
         }
         string _userName;
@@ -395,10 +395,10 @@ namespace DraviRia.ViewModels
             _navigation = navigator;
             _viewFactory = viewFactory;
             IsRefreshing = true;
-            Title = DraviRia.Config.BaseConfiguration.TextRegister[DraviRia.Config.BaseConfiguration.LangNum];
+            Title = Config.BaseConfiguration.TextRegister[Config.BaseConfiguration.LangNum];
             UserName = "";
             
-            if (CurrentUserSingleton.CurrentLoginType == DraviRia.Enums.UserLoginType.WCCMOBILE)
+            if (CurrentUserSingleton.CurrentLoginType == Enums.UserLoginType.WCCMOBILE)
             {
                 IsFacebookSignup = false;
                 DynamicRowNumberEBT = "3";
@@ -446,12 +446,12 @@ namespace DraviRia.ViewModels
 
         public override void refresh()
         {
-            FaTitle = DraviRia.Config.BaseConfiguration.TextRegister [0];       
+            FaTitle = Config.BaseConfiguration.TextRegister [0];       
             base.refresh();
             IsRefreshing = true;
 
 
-            Title = DraviRia.Config.BaseConfiguration.TextRegister[DraviRia.Config.BaseConfiguration.LangNum];
+            Title = Config.BaseConfiguration.TextRegister[Config.BaseConfiguration.LangNum];
             OnPropertyChanged("TextEnterconfirmpassword");
             OnPropertyChanged("TextEnterpassword");
             OnPropertyChanged("TextEntereRALRIVELCardNumber");
@@ -470,7 +470,7 @@ namespace DraviRia.ViewModels
             OnPropertyChanged("CardholderDayofBirth");
             LogoHeightRequest = 70;
 
-            if (CurrentUserSingleton.CurrentLoginType == DraviRia.Enums.UserLoginType.WCCMOBILE)
+            if (CurrentUserSingleton.CurrentLoginType == Enums.UserLoginType.WCCMOBILE)
             {
                 IsFacebookSignup = false;
                 showEmail = true;
@@ -510,8 +510,8 @@ namespace DraviRia.ViewModels
             }
             else
             {
-                PlaceholderUserName = DraviRia.Config.BaseConfiguration.TextEnter[DraviRia.Config.BaseConfiguration.LangNum] + " "  + DraviRia.Config.BaseConfiguration.Textemail[DraviRia.Config.BaseConfiguration.LangNum];
-                PlaceholderPassword = DraviRia.Config.BaseConfiguration.TextEnter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textpassword[DraviRia.Config.BaseConfiguration.LangNum];
+                PlaceholderUserName = Config.BaseConfiguration.TextEnter[Config.BaseConfiguration.LangNum] + " "  + Config.BaseConfiguration.Textemail[Config.BaseConfiguration.LangNum];
+                PlaceholderPassword = Config.BaseConfiguration.TextEnter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textpassword[Config.BaseConfiguration.LangNum];
             }
             IsRefreshing = false;
         }
@@ -531,24 +531,24 @@ namespace DraviRia.ViewModels
 
         protected async void OnRegisterButtonPress()
         {
-            _iAnalyticsReport.LogMethodEvent(DraviRia.Config.BaseConfiguration.TextRegister[0], "OnRegisterButtonPress");
+            _iAnalyticsReport.LogMethodEvent(Config.BaseConfiguration.TextRegister[0], "OnRegisterButtonPress");
             IConfiguration config = DependencyService.Get<IConfiguration>();
             IHelper helper = DependencyService.Get<IHelper>();
             if (!IsFacebookSignup)
             {
                 if (string.IsNullOrEmpty(UserName))
                 {
-                    ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textemail[DraviRia.Config.BaseConfiguration.LangNum]);
+                    ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textemail[Config.BaseConfiguration.LangNum]);
                     return;
                 }
                 if (!ExtendedViews.FormValidation.IsEmail(UserName))
                 {
-                    ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textvalidemail[DraviRia.Config.BaseConfiguration.LangNum]);
+                    ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textvalidemail[Config.BaseConfiguration.LangNum]);
                     return;
                 }
                 if (string.IsNullOrEmpty(Password))
                 {
-                    ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textpassword[DraviRia.Config.BaseConfiguration.LangNum] + ".\n" + DraviRia.Config.BaseConfiguration.TextYourpasswordmusthave[DraviRia.Config.BaseConfiguration.LangNum]);
+                    ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textpassword[Config.BaseConfiguration.LangNum] + ".\n" + Config.BaseConfiguration.TextYourpasswordmusthave[Config.BaseConfiguration.LangNum]);
                     return;
                 }
                 Regex digitregex = new Regex("[0-9]+");
@@ -558,24 +558,24 @@ namespace DraviRia.ViewModels
 
                 if (!(digitregex.IsMatch(Password) && authorUpperregex.IsMatch(Password) && authorSmallregex.IsMatch(Password) && passwordlengthregex.IsMatch(Password)))
                 {
-                    ShowValidationError(DraviRia.Config.BaseConfiguration.TextYourpasswordmusthave[DraviRia.Config.BaseConfiguration.LangNum]);
+                    ShowValidationError(Config.BaseConfiguration.TextYourpasswordmusthave[Config.BaseConfiguration.LangNum]);
                     return;
                 }
                 if (!Password.Equals(ConfirmPassword))
                 {
-                    ShowValidationError(DraviRia.Config.BaseMessages.NewPasswordAndConfirmPasswordDidntMatch[DraviRia.Config.BaseConfiguration.LangNum]);
+                    ShowValidationError(Config.BaseMessages.NewPasswordAndConfirmPasswordDidntMatch[Config.BaseConfiguration.LangNum]);
                     return;
                 }
             }
 
             if (string.IsNullOrEmpty(EBTCardNumber))
             {
-                ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + config.GetTexteRALRIVELCardNumber()[DraviRia.Config.BaseConfiguration.LangNum]);
+                ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + config.GetTexteRALRIVELCardNumber()[Config.BaseConfiguration.LangNum]);
                 return;
             }
             if (string.IsNullOrEmpty(CardholderBirthDate))
             {
-                ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textbirthdate[DraviRia.Config.BaseConfiguration.LangNum]);
+                ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textbirthdate[Config.BaseConfiguration.LangNum]);
                 return;
             }
 
@@ -583,17 +583,17 @@ namespace DraviRia.ViewModels
             DateTime dtBirthDate;
             if (!DateTime.TryParseExact(CardholderBirthDate, formatStrings, new CultureInfo("en-US"), DateTimeStyles.None, out dtBirthDate))
             {
-                ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textbirthdate[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.TextinMMDDYYFormat[DraviRia.Config.BaseConfiguration.LangNum]+"\n"+ DraviRia.Config.BaseConfiguration.TextDateEntered?.ToString()+":'" + CardholderBirthDate + "'");
+                ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textbirthdate[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.TextinMMDDYYFormat[Config.BaseConfiguration.LangNum]+"\n"+ Config.BaseConfiguration.TextDateEntered?.ToString()+":'" + CardholderBirthDate + "'");
                 return;
             }
             if (DateTime.Now < dtBirthDate)
             {
-                ShowValidationError(DraviRia.Config.BaseMessages.BirthDateCannotBeFutureDate[DraviRia.Config.BaseConfiguration.LangNum]);
+                ShowValidationError(Config.BaseMessages.BirthDateCannotBeFutureDate[Config.BaseConfiguration.LangNum]);
                 return;
             }
             if (string.IsNullOrEmpty(ZipCode))
             {
-                ShowValidationError(DraviRia.Config.BaseConfiguration.TextPlease[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textenter[DraviRia.Config.BaseConfiguration.LangNum] + " " + DraviRia.Config.BaseConfiguration.Textmailingaddresszipcode[DraviRia.Config.BaseConfiguration.LangNum]);
+                ShowValidationError(Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textenter[Config.BaseConfiguration.LangNum] + " " + Config.BaseConfiguration.Textmailingaddresszipcode[Config.BaseConfiguration.LangNum]);
                 return;
             }
             IsBusy = true;
@@ -625,13 +625,13 @@ namespace DraviRia.ViewModels
             parms.Add("BirthDate", CardholderBirthDate);
             parms.Add("Version", string.Format("{0}.{1}", config.AppVersion.ToString(), config.CurrentAppBuildNumber.ToString()));
 			parms.Add("DeviceType", Device.RuntimePlatform == Device.iOS ? Enums.DeviceType.IOS.Value.ToString() : Enums.DeviceType.ANDROID.Value.ToString());
-            parms.Add("PushToken", DraviRia.Config.BaseConfiguration.PushToken == null ? "" : DraviRia.Config.BaseConfiguration.PushToken);
-            parms.Add("OldPushToken", DraviRia.Config.BaseConfiguration.OldPushToken == null ? "" : DraviRia.Config.BaseConfiguration.OldPushToken);
+            parms.Add("PushToken", Config.BaseConfiguration.PushToken == null ? "" : Config.BaseConfiguration.PushToken);
+            parms.Add("OldPushToken", Config.BaseConfiguration.OldPushToken == null ? "" : Config.BaseConfiguration.OldPushToken);
             parms.Add("RegistrationId", Config.BaseConfiguration.RegistrationId == null ? "" : Config.BaseConfiguration.RegistrationId);
             parms.Add("OldRegistrationId", Config.BaseConfiguration.OldRegistrationId == null ? "" : Config.BaseConfiguration.OldRegistrationId);
             parms.Add("OSVersion", string.Format("{0}", Xamarin.Essentials.DeviceInfo.VersionString));
             parms.Add("DeviceModel", string.Format("{0}-{1}", Xamarin.Essentials.DeviceInfo.Manufacturer, Xamarin.Essentials.DeviceInfo.Model));
-            parms.Add("Language", DraviRia.Config.BaseConfiguration.LangCodeList[DraviRia.Config.BaseConfiguration.LangNum]);
+            parms.Add("Language", Config.BaseConfiguration.LangCodeList[Config.BaseConfiguration.LangNum]);
             try
             {
                 MobileUser responseUser = await _registerService.Signup(parms, "Signup", false, false);
@@ -639,7 +639,7 @@ namespace DraviRia.ViewModels
                 {
                     return;
                 }
-                await _dialogProvider.DisplayAlert(DraviRia.Config.BaseConfiguration.TextSuccess[DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextRegistrationSuccessful[DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextOK[DraviRia.Config.BaseConfiguration.LangNum]);
+                await _dialogProvider.DisplayAlert(Config.BaseConfiguration.TextSuccess[Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextRegistrationSuccessful[Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
 
                 CurrentUser = responseUser;
                 CurrentUser.UserName = UserName;
@@ -656,15 +656,15 @@ namespace DraviRia.ViewModels
                     loginCount = loginCount + 1;
                     config.ApplicationLoginCount = string.Format("{0}",loginCount);
                 }
-                DraviRia.Config.BaseConfiguration.OldPushToken = DraviRia.Config.BaseConfiguration.PushToken;
+                Config.BaseConfiguration.OldPushToken = Config.BaseConfiguration.PushToken;
                 Config.BaseConfiguration.OldRegistrationId = Config.BaseConfiguration.RegistrationId;
                 if (!IsFacebookSignup)
                 {
-                    if (DraviRia.Config.BaseConfiguration.RememberLoginUserName)
+                    if (Config.BaseConfiguration.RememberLoginUserName)
                         Application.Current.Properties["login.UserName"] = UserName;
                     else if (Application.Current.Properties.ContainsKey("login.UserName"))
                         Application.Current.Properties.Remove("login.UserName");
-                    if (DraviRia.Config.BaseConfiguration.RememberLoginPassword)
+                    if (Config.BaseConfiguration.RememberLoginPassword)
                         Application.Current.Properties["login.Password"] = Password;
                     else if (Application.Current.Properties.ContainsKey("login.Password"))
                         Application.Current.Properties.Remove("login.Password");
@@ -683,7 +683,7 @@ namespace DraviRia.ViewModels
                 UserName = "";
                 
             }
-            catch (TELMEVONotAvailableException e)
+            catch (WCCNotAvailableException e)
             {
                 _error = e;
                 ShowError(_error.Message);
@@ -693,7 +693,7 @@ namespace DraviRia.ViewModels
                 _error = e;
                 ShowError(_error.Message);
             }
-            catch (TELMEVOInvalidResponseException e)
+            catch (WCCInvalidResponseException e)
             {
                 _error = e;
                 ShowError(_error.Message);
@@ -717,7 +717,7 @@ namespace DraviRia.ViewModels
         }
         private async void OnLoginButtonPress()
         {
-            _iAnalyticsReport.LogMethodEvent(DraviRia.Config.BaseConfiguration.TextRegister[0], "OnLoginButtonPress");
+            _iAnalyticsReport.LogMethodEvent(Config.BaseConfiguration.TextRegister[0], "OnLoginButtonPress");
             IsBusy = true;
             RequestParams parms = new RequestParams();
             parms.Add("LoginID", UserName.ToLower());
@@ -732,8 +732,8 @@ namespace DraviRia.ViewModels
             IHelper helper = DependencyService.Get<IHelper>();
             parms.Add("Version", string.Format("{0}.{1}", config.AppVersion.ToString(), config.CurrentAppBuildNumber.ToString()));
             parms.Add("DeviceType", Device.RuntimePlatform == Device.iOS ? Enums.DeviceType.IOS.Value.ToString() : Enums.DeviceType.ANDROID.Value.ToString());
-            parms.Add("PushToken", DraviRia.Config.BaseConfiguration.PushToken == null ? "" : DraviRia.Config.BaseConfiguration.PushToken);
-            parms.Add("OldPushToken", DraviRia.Config.BaseConfiguration.OldPushToken == null ? "" : DraviRia.Config.BaseConfiguration.OldPushToken);
+            parms.Add("PushToken", Config.BaseConfiguration.PushToken == null ? "" : Config.BaseConfiguration.PushToken);
+            parms.Add("OldPushToken", Config.BaseConfiguration.OldPushToken == null ? "" : Config.BaseConfiguration.OldPushToken);
             parms.Add("RegistrationId", Config.BaseConfiguration.RegistrationId == null ? "" : Config.BaseConfiguration.RegistrationId);
             parms.Add("OldRegistrationId", Config.BaseConfiguration.OldRegistrationId == null ? "" : Config.BaseConfiguration.OldRegistrationId);
             parms.Add("OSVersion", string.Format("{0}", Xamarin.Essentials.DeviceInfo.VersionString));
@@ -756,11 +756,11 @@ namespace DraviRia.ViewModels
                 OnPropertyChanged("IsLoggedIn");
                 _iAppContext.IsAlertShown = false;
 
-                DraviRia.Config.BaseConfiguration.OldPushToken = DraviRia.Config.BaseConfiguration.PushToken;
+                Config.BaseConfiguration.OldPushToken = Config.BaseConfiguration.PushToken;
                 Config.BaseConfiguration.OldRegistrationId = Config.BaseConfiguration.RegistrationId;
 
             }
-            catch (TELMEVOLoginException e)
+            catch (WCCLoginException e)
             {
                 _error = e;
                 ShowError(_error.Message);
@@ -812,7 +812,7 @@ namespace DraviRia.ViewModels
 
         public async void OnBackButton()
         {
-            _iAnalyticsReport.LogMethodEvent(DraviRia.Config.BaseConfiguration.TextRegister[0], "OnBackButton");
+            _iAnalyticsReport.LogMethodEvent(Config.BaseConfiguration.TextRegister[0], "OnBackButton");
             await _navigation.PopToRootAsync();
         }
         #endregion
@@ -822,7 +822,7 @@ namespace DraviRia.ViewModels
             if (_error == null)
                 return;
 
-            var response = await _dialogProvider.DisplayAlert(message, "", DraviRia.Config.BaseConfiguration.TextTryAgain[DraviRia.Config.BaseConfiguration.LangNum], DraviRia.Config.BaseConfiguration.TextCancel[DraviRia.Config.BaseConfiguration.LangNum]);
+            var response = await _dialogProvider.DisplayAlert(message, "", Config.BaseConfiguration.TextTryAgain[Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextCancel[Config.BaseConfiguration.LangNum]);
             _error = null;
             if (response)
             {

@@ -3,17 +3,17 @@ using System.Net.NetworkInformation;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 
-using DraviRia.Services;
-using DraviRia.Config;
-using DraviRia.Interfaces;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOMobileServiceAgent.Exceptions;
-using TELMEVOMobileServiceAgent.Services;
-using DraviRia.Factories;
-using DraviRia.Enums;
-using DraviRia.ExtendedViews;
+using Services;
+using Config;
+using Interfaces;
+using WCCMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Exceptions;
+using WCCMobileServiceAgent.Services;
+using Factories;
+using Enums;
+using ExtendedViews;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Interfaces;
+using WCCExtensions.Interfaces;
 
 namespace DraviRia.ViewModels
 {
@@ -25,7 +25,7 @@ namespace DraviRia.ViewModels
             _viewFactory = viewFactory;
 
             IConfiguration config = DependencyService.Get<IConfiguration>();
-            Title = config.GetTextStateRALRIVEL()[DraviRia.Config.BaseConfiguration.LangNum];
+            Title = config.GetTextStateRALRIVEL()[Config.BaseConfiguration.LangNum];
 
 
 

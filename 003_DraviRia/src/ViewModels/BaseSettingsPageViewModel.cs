@@ -1,12 +1,12 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOMobileServiceAgent.Models;
+using WCCExtensions.Interfaces;
+using WCCMobileServiceAgent.Models;
 using Interfaces;
 using Newtonsoft.Json;
 using System.Collections.Generic;
-using TELMEVOMobileServiceAgent.Services;
+using WCCMobileServiceAgent.Services;
 using Services;
 using DraviRia.ViewModels;
 using Factories;

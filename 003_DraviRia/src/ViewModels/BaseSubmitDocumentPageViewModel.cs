@@ -1,26 +1,25 @@
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;
-using DraviRia.Enums;
-using DraviRia.Models;
-using DraviRia.Services;
-using DraviRia.Factories;
-using TELMEVOMobileServiceAgent.Models;
-using TELMEVOMobileServiceAgent.Services;
+using Enums;
+using Services;
+using Factories;
+using WCCMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Services;
 using System.Threading.Tasks;
 using Xamarin.Forms.PlatformConfiguration;
 using Plugin.FilePicker;
 using Plugin.FilePicker.Abstractions;
-using static DraviRia.Config.BaseConfiguration;
+using static Config.BaseConfiguration;
 using System.IO;
 using Image = Xamarin.Forms.Image;
-using DraviRia.Interfaces;
+using Interfaces;
 using Plugin.Media;
 using DraviRia.Extensions;
 using CameraPage = DraviRia.Extensions.CameraPage;
 using static DraviRia.Extensions.CameraPage;
-using DraviRia.Config;
-using TELMEVOExtensions.Interfaces;
+using Config;
+using WCCExtensions.Interfaces;
 
 namespace DraviRia.ViewModels
 {

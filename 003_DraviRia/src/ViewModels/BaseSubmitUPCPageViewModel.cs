@@ -3,16 +3,15 @@ using System.IO;
 using System.Net.Http;
 using System.Text;
 using System.Windows.Input;
-using DraviRia.Config;
-using DraviRia.Enums;
+using Config;
+using Enums;
 using DraviRia.Extensions;
-using DraviRia.Services;
+using Services;
 using Xamarin.Forms;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Factories;
-using DraviRia.Interfaces;
-using TELMEVOMobileServiceAgent.Services;
-using DraviRia.Models;
+using WCCExtensions.Interfaces;
+using Factories;
+using Interfaces;
+using WCCMobileServiceAgent.Services;
 using Plugin.Media;
 
 using Xamarin.Essentials;
@@ -360,9 +359,9 @@ namespace DraviRia.ViewModels
         }
 
         public BaseSubmitUPCPageViewModel() { }
-        public override TELMEVOMobileServiceAgent.Models.RequestParams AppendPayLoad(DraviRia.Enums.WebServiceRequestType requestType)
+        public override WCCMobileServiceAgent.Models.RequestParams AppendPayLoad(Enums.WebServiceRequestType requestType)
         {
-            var UPC_DATA = new TELMEVOMobileServiceAgent.Models.RequestParams();
+            var UPC_DATA = new WCCMobileServiceAgent.Models.RequestParams();
 
             if (requestType == WebServiceRequestType.UPCSUBMIT)
             {

@@ -1,8 +1,8 @@
 using System;
 using System.Windows.Input;
 using Autofac;
-using TELMEVOMobileServiceAgent.Services;
-using TELMEVOMobileServiceAgent.Models;
+using WCCMobileServiceAgent.Services;
+using WCCMobileServiceAgent.Models;
 
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -11,19 +11,15 @@ using Newtonsoft.Json;
 
 using Xamarin.Forms;
 
-using DraviRia.Interfaces;
-using DraviRia.Models;
+using Interfaces;
 using DraviRia.Views;
-using DraviRia.Services;
-using DraviRia.Sessions;
-using DraviRia.Factories;
-using DraviRia.Config;
+using Services;
+using Factories;
+using Config;
 using DraviRia.Extensions;
 
-using DraviRia.Enums;
-using DraviRia.ServiceModels;
-using TELMEVOExtensions.Interfaces;
-using Core = TELMEVOMobileServiceAgent.Models;
+using Enums;
+using WCCExtensions.Interfaces;
 using System.Linq;
 
 namespace DraviRia.ViewModels
@@ -520,7 +516,7 @@ namespace DraviRia.ViewModels
 		public static event ToggleValueChangeEventHandler OnToggleValueChange = delegate { };
 
 
-		public BaseUPCScanPageViewModel(Services.INavigator navigator, TELMEVOMobileServiceAgent.Services.IService service,
+		public BaseUPCScanPageViewModel(Services.INavigator navigator, WCCMobileServiceAgent.Services.IService service,
 			IDialogProvider dialogProvider, IViewFactory viewFactory, IThemeManager themeManager,
 			IAnalyticsReport analyticsreport, IAppContext appContext)
 			: base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
@@ -824,7 +820,7 @@ namespace DraviRia.ViewModels
 
 		protected async void DelayMenuHide()
 		{
-			TELMEVOPush(NavigationType.SUBMITUPCNAVIGATION);
+			WCCPush(NavigationType.SUBMITUPCNAVIGATION);
 			OnToggleValueChange(0);
 		}
 
@@ -870,7 +866,7 @@ namespace DraviRia.ViewModels
 
 			await System.Threading.Tasks.Task.Delay(2000);
 
-			if (IsShowingErrorForType[ExceptionType.TELMEVOInternetException.Value])
+			if (IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
 			{
 				IsNotEmpty = false;
 				BenefitPeriodAvailable = false;

@@ -23,10 +23,9 @@ namespace DraviRia.ViewModels
     using System.Linq;
     using System.Threading.Tasks;
     using System.Windows.Input;
-    using DraviRia.Config;
-    using TELMEVOExtensions.Interfaces;
-    using TELMEVOMobileServiceAgent.Services;
-    using TELMEVOModels;
+    using Config;
+    using WCCExtensions.Interfaces;
+    using WCCMobileServiceAgent.Services;
     using Xamarin.Essentials;
     using Xamarin.Forms;
 
@@ -335,7 +334,7 @@ namespace DraviRia.ViewModels
         {
             Config.BaseConfiguration.IsNextPage = Config.BaseConfiguration.IsUploadDocumentInstruction;
             Config.BaseConfiguration.IsUploadDocumentInstruction = InstructionVisible;
-            TELMEVOPush(NavigationType.NAVIGATETOSUBMITDOCPAGE);
+            WCCPush(NavigationType.NAVIGATETOSUBMITDOCPAGE);
             OnToggleValueChange(0);
             this.IsChange = false;
         }

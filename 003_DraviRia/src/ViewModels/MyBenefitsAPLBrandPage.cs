@@ -4,12 +4,12 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using DraviRia.Extensions;
-using DraviRia.Services;
-using TELMEVOMobileServiceAgent.Services;
+using Services;
+using WCCMobileServiceAgent.Services;
 using Xamarin.Forms;
-using DraviRia.Interfaces;
+using Interfaces;
 using Core;
-using DraviRia.Config;
+using Config;
 
 namespace DraviRia.ViewModels
 {
@@ -128,7 +128,7 @@ namespace DraviRia.ViewModels
             get { return !(string.IsNullOrEmpty(_fallbackMessage1)) || !(string.IsNullOrEmpty(_fallbackMessage2)); }
         }
 
-        public BaseMyBenefitsAPLBrandPageViewModel(INavigator navigator, IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory, IThemeManager themeManager, TELMEVOExtensions.Interfaces.IAnalyticsReport analyticsreport, IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext) {
+        public BaseMyBenefitsAPLBrandPageViewModel(INavigator navigator, IService service, IDialogProvider dialogProvider, Factories.IViewFactory viewFactory, IThemeManager themeManager, WCCExtensions.Interfaces.IAnalyticsReport analyticsreport, IAppContext appContext) : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext) {
             _navigation = navigator;
             _viewFactory = viewFactory;
             _webservice = service;

@@ -1,5 +1,5 @@
 using System.Collections.ObjectModel;
-using DraviRia.Interfaces;
+using Interfaces;
 using Xamarin.Forms.Maps;
 
 

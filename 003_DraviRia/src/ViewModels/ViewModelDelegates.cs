@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
-using DraviRia.Core;
+using Core;
+using Enums;
 
 namespace DraviRia.ViewModels
 {
@@ -11,4 +12,10 @@ namespace DraviRia.ViewModels
     public delegate void OnNotificationChange(string NotificationCount);
     public delegate void RefreshShowHideIcon();
     public delegate void StoresSliderHandler(int value);
+    public delegate void ToggleValueChangeEventHandler(int value);
+    public delegate void ToggleFlashChangeEventHandler(PhoneFlashType value);
+    public delegate void ToggleCameraChangeEventHandler(PhoneCameraType value);
+    public delegate void ToggleCameraVisibilityChangeEventHandler(bool value);
+    public delegate void ToggleCameraVisibilityChangeEventHandler2(bool value);
+    public delegate void ToggleCameraSession(bool value);
 }

@@ -1,13 +1,9 @@
 using Xamarin.Forms;
 
-using DraviRia.Interfaces;
-using DraviRia.Analytics;
-using DraviRia.Config;
-using DraviRia.ExtendedViews;
+using Interfaces;
+using Config;
+using ExtendedViews;
 using DraviRia.ViewModels;
-using DraviRia.Models;
-using DraviRia.ServiceModels;
-using DraviRia.MobileServiceAgent;
 using DraviRia.Extensions;
 
 namespace DraviRia.Views

@@ -7,12 +7,11 @@ namespace DraviRia.Views
 	using System.Threading;
 	using System.Threading.Tasks;
 
-	using DraviRia.Config;
-	using DraviRia.Enums;
+	using Config;
+	using Enums;
 	using DraviRia.Extensions;
-	using DraviRia.ExtendedViews;
-	using DraviRia.Interfaces;
-	using DraviRia.Models;
+	using ExtendedViews;
+	using Interfaces;
 	using DraviRia.ViewModels;
 
 	using Xamarin.Forms;

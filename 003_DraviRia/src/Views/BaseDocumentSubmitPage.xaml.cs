@@ -1,4 +1,4 @@
-using DraviRia.Config;
+using Config;
 using DraviRia.ViewModels;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using Interfaces;
-using DraviRia.Config;
-using DraviRia.Constant;
+using Config;
 using DraviRia.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,14 +1,12 @@
 using ExtendedViews;
 using Xamarin.Auth;
-using DraviRia.Interfaces;
-using DraviRia.Models;
+using Interfaces;
 using DraviRia.Extensions;
-using DraviRia.Enums;
+using Enums;
 using DraviRia.ViewModels;
 
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using Config = DraviRia.Config;
 namespace DraviRia.Views
 {
     public partial class BaseHomePage : BaseGradientContentPage

@@ -1,13 +1,11 @@
 using ExtendedViews;
 using Xamarin.Auth;
-using DraviRia.Interfaces;
-using DraviRia.Models;
+using Interfaces;
 using DraviRia.Extensions;
-using DraviRia.Enums;
+using Enums;
 using DraviRia.ViewModels;
 
 using Xamarin.Forms;
-using Config = DraviRia.Config;
 
 
 namespace DraviRia.Views

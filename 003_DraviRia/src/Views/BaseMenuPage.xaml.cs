@@ -1,15 +1,10 @@
 using ExtendedViews;
 using Xamarin.Auth;
-using DraviRia.Interfaces;
-using DraviRia.Models;
-using DraviRia.ServiceModels;
-using DraviRia.Enums;
+using Interfaces;
+using Enums;
 using DraviRia.Extensions;
-using DraviRia.ServiceModels.Requests;
-using DraviRia.ServiceModels.Responses;
-using DraviRia.Models.RequestModels;
 using Autofac;
-using DraviRia.Config;
+using Config;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
@@ -24,9 +19,9 @@ namespace DraviRia.Views
             IThemeManager themeManager = DependencyService.Get<IThemeManager>();
 
             this.Icon = "menu.png"; 
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(this.Icon, DraviRia.Config.BaseConfiguration.TextMenu[DraviRia.Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(this.Icon, Config.BaseConfiguration.TextMenu[Config.BaseConfiguration.LangNum]);
 
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUserName, DraviRia.Config.BaseConfiguration.TextUser[DraviRia.Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUserName, Config.BaseConfiguration.TextUser[Config.BaseConfiguration.LangNum]);
 
             
             Menu = menuListView;

@@ -2,8 +2,8 @@ using Core;
 using Xamarin.Forms;
 using DraviRia.ViewModels;
 using DraviRia.Extensions;
-using DraviRia.Interfaces;
-using DraviRia.ExtendedViews;
+using Interfaces;
+using ExtendedViews;
 
 namespace DraviRia.Views
 {

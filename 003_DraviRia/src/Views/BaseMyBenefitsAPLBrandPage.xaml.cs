@@ -4,8 +4,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using DraviRia.ViewModels;
 using DraviRia.Extensions;
-using DraviRia.Interfaces;
-using DraviRia.ExtendedViews;
+using Interfaces;
+using ExtendedViews;
 
 namespace DraviRia.Views
 {

@@ -3,12 +3,12 @@ using System;
 using Xamarin.Forms;
 using DraviRia.ViewModels;
 using DraviRia.Extensions;
-using DraviRia.Interfaces;
+using Interfaces;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
-using DraviRia.ExtendedViews;
+using ExtendedViews;
 
 namespace DraviRia.Views
 {

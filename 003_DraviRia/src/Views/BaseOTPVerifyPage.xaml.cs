@@ -1,6 +1,6 @@
 using Config;
-using DraviRia.Enums;
-using DraviRia.Interfaces;
+using Enums;
+using Interfaces;
 using DraviRia.ViewModels;
 using DraviRia.Views;
 using Xamarin.Essentials;

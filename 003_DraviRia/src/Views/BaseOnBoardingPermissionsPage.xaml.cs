@@ -1,7 +1,6 @@
 using Config;
 using Lottie.Forms;
-using DraviRia.Behaviors;
-using DraviRia.Enums;
+using Enums;
 using DraviRia.ViewModels;
 using DraviRia.Views;
 using Xamarin.Essentials;

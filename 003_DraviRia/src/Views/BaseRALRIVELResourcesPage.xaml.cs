@@ -4,7 +4,7 @@ using Xamarin.Forms.Xaml;
 using Interfaces;
 using Extensions;
 using DraviRia.ViewModels;
-using TELMEVOExtensions.Interfaces;
+using WCCExtensions.Interfaces;
 using Xamarin.Auth;
 using Lottie.Forms;
 using Rg.Plugins.Popup.Services;

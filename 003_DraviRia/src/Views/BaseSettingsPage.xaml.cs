@@ -1,9 +1,7 @@
 using Autofac;
 using Config;
 using System;
-using DraviRia.Enums;
-using DraviRia.Models;
-using DraviRia.ServiceModels;
+using Enums;
 using DraviRia.Views;
 using DraviRia.ViewModels;
 using Xamarin.Forms;

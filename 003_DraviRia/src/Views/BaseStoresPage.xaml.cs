@@ -7,8 +7,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using DraviRia.Extensions;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Interfaces;
+using WCCExtensions.Interfaces;
+using Interfaces;
 using DraviRia.Extensions.Views;
 using DraviRia.ViewModels;
 

@@ -1,8 +1,7 @@
 using ExtendedViews;
 using Rg.Plugins.Popup.Extensions;
-using DraviRia.Config;
-using DraviRia.Interfaces;
-using DraviRia.Views.UserDocumentPopupView;
+using Config;
+using Interfaces;
 using Xamarin.Forms;
 
 namespace DraviRia.Views

@@ -5,13 +5,12 @@ using Xamarin.Forms;
 using XLabs.Platform.Services.Media;
 using XLabs.Forms.Controls;
 using DraviRia.ViewModels;
-using DraviRia.Config;
+using Config;
 using Xamarin.Auth;
 using Rg.Plugins.Popup.Extensions;
-using DraviRia.Views.UserDocumentPopupView;
-using DraviRia.Interfaces;
-using TELMEVOExtensions.Interfaces;
-using DraviRia.Enums;
+using Interfaces;
+using WCCExtensions.Interfaces;
+using Enums;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace DraviRia.Views

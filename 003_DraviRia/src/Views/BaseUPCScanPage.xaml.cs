@@ -4,17 +4,14 @@ using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Services;
 using Lottie.Forms;
 using DraviRia.ViewModels;
-using DraviRia.MobileServiceAgent;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Interfaces;
 using Autofac;
 using DraviRia.Extensions;
-using DraviRiaInterfaces;
-using DraviRia.Services;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOExtensions.Events;
-using TELMEVOExtensions;
+using Services;
+using WCCExtensions.Interfaces;
+using WCCExtensions;
 using ExtendedViews;
 
 namespace DraviRia.Views

@@ -1,4 +1,4 @@
-using TELMEVOExtensions.Interfaces;
+using WCCExtensions.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

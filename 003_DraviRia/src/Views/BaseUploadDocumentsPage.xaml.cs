@@ -5,10 +5,8 @@ using Interfaces;
 using Autofac;
 using DraviRia.Extensions;
 
-using DraviRiaInterfaces;
-using DraviRia.Services;
-using TELMEVOExtensions.Interfaces;
-using TELMEVOExtensions.Events;
+using Services;
+using WCCExtensions.Interfaces;
 using DraviRia.ViewModels;
 using ExtendedViews;
 

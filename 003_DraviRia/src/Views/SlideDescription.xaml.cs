@@ -1,13 +1,12 @@
 using System.Runtime.InteropServices.ComTypes;
 using Xamarin.Forms;
 using System.Windows;
-using DraviRia.Interfaces;
-using DraviRia.Models;
+using Interfaces;
 using DraviRia.ViewModels;
-using DraviRia.Services;
+using Services;
 using DraviRia.Extensions;
 using DraviRia.Extensions.Views;
-using DraviRia.Enums;
+using Enums;
 
 namespace DraviRia.Views
 {
@@ -20,7 +19,7 @@ namespace DraviRia.Views
 
 		protected void OnAppearing()
 		{
-			if (DraviRia.Config.BaseConfiguration.EnableHeaderOffset)
+			if (Config.BaseConfiguration.EnableHeaderOffset)
 			{
 				NavigationPage.SetHasNavigationBar(this, false);
 			}

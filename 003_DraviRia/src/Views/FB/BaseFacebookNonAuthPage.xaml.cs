@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DraviRia.Enums;
-using DraviRia.Interfaces;
+using Enums;
+using Interfaces;
 using DraviRia.ViewModels;
 
 namespace DraviRia.Views.FB

@@ -1,14 +1,14 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DraviRia.Enums;
-using DraviRia.Interfaces;
+using Enums;
+using Interfaces;
 using DraviRia.ViewModels;
 using DraviRia.Extensions.Views;
 using System;
 using DraviRia.Extensions;
 using Xamarin.Auth;
 using System.ComponentModel.Design.Serialization;
-using DraviRia.Services;
+using Services;
 using System.Security.Cryptography;
 
 namespace DraviRia.Views.Login

@@ -1,0 +1,29 @@
+using System.Windows.Input;
+
+namespace Interfaces
+{
+    // The view models' own interfaces: the app names them in the view models' base lists.
+    public interface IMapModel { }
+    public interface INavigationAware { }
+    public interface IFacebookNonAuthPageViewModel
+    {
+        string AccessToken { get; set; }
+        ICommand FacebookProfileRequestCommand { get; }
+    }
+    public interface IUPCScanPageViewModel { }
+    public interface IAppVersionTrackingDetailsPageViewModel { }
+    public interface IWICResourcesPageViewModel { }
+    public interface IUploadDocumentsPageViewModel { }
+    public interface ISubmitUPCPageViewModel { }
+    public interface ISubmitDocumentPageViewModel { }
+    public interface ISettingsPageViewModel { }
+    public interface IRootPageViewModel { }
+    public interface IRegisterPageViewModel { }
+    public interface IMyBenefitsFuturePageViewModel { }
+    public interface ILoginPageViewModel { }
+    public interface IHomePageViewModel { }
+    public interface IForgotPasswordPageViewModel { }
+    public interface ICustomUPCOverlayPageViewModel { }
+    public interface IChangePasswordPageViewModel { }
+    public interface IBroadcastMessagesPageViewModel { }
+}
