@@ -3,3 +3,4 @@ global using ListView = Xamarin.Forms.ListView;
 global using NavigationPage = Xamarin.Forms.NavigationPage;
 global using IDeviceCamera = Interfaces.IDeviceCamera;
 global using IDeviceCameraEventArgs = Interfaces.IDeviceCameraEventArgs;
+global using iOS = Xamarin.Forms.PlatformConfiguration.iOS;

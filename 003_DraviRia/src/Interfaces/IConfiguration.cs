@@ -83,5 +83,34 @@ namespace Interfaces
         string PreviousAppVersion { get; set; }
         string PreviousAppBuildNumber { get; set; }
         string MinRelease { get; set; }
-        HtmlWebViewSource FormHtmlSource(string text);    }
+        HtmlWebViewSource FormHtmlSource(string text);        string ApplicationBaseURL { get; set; }
+        float GetDMDensity();
+        float GetDMScaledDensity();
+        string[,] GetListEnvironmentURLs();
+        float GetScaleWidth();
+        string[] GetStateVendorEmailID();
+        string[] GetTextChangePasswordIsFailed();
+        string[] GetTextMailingAddressZipCode();
+        string[] GetTextNotRALRIVELApproved();
+        string[] GetTextRALRIVELApproved();
+        string[] GetTextStateRALRIVEL();
+        string[] GetTextStateRALRIVELLogo();
+        string[] GetTextSubmitInfoTitle1();
+        string[] GetTextSubmitInfoTitle2();
+        string[] GetTextSubmitInfoTitle3();
+        string[] GetTextUPCApprovedButNoBenefits();
+        string[] GetTextUPCNotApprovedDisclaimer();
+        string[] GetTextUPCNotRALRIVELApproved1();
+        string[] GetTextUPCNotRALRIVELApproved3();
+        string[] GetTextUPCSubmitApproved();
+        string[] GetTextUPCSubmitUnderReview();
+        string[] GetTexteRALRIVELCardNumber();
+        string[] GetTextvalidnewpassword();
+        string[] GetUPCNotRALRIVELApprovedLink();
+        string[] GetUPCNotRALRIVELApprovedLinkBody();
+        string[] GetUPCNotRALRIVELApprovedLinkSubject1();
+        string[] GetUPCNotRALRIVELApprovedLinkSubject2();
+        TextType TextTypeTextOrHtml { get; }
+        string[] UPCNotRALRIVELApproved2();
+    }
 }

@@ -3,7 +3,14 @@ using System.Windows.Input;
 namespace Interfaces
 {
     // The view models' own interfaces: the app names them in the view models' base lists.
-    public interface IMapModel { }
+    /// <summary>A place shown as a pin on a map.</summary>
+    public interface IMapModel
+    {
+        string Name { get; }
+        string Address { get; }
+        double Latitude { get; }
+        double Longitude { get; }
+    }
     public interface INavigationAware { }
     public interface IFacebookNonAuthPageViewModel
     {

@@ -13,7 +13,6 @@ using Enums;
 using Xamarin.Forms;
 using System.Threading.Tasks;
 using Core;
-using ZXing;
 
 namespace DraviRia.ViewModels
 {

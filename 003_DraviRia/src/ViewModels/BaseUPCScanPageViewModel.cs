@@ -20,6 +20,7 @@ using DraviRia.Extensions;
 
 using Enums;
 using WCCExtensions.Interfaces;
+using Core;
 using System.Linq;
 
 namespace DraviRia.ViewModels

@@ -9,7 +9,6 @@ using DraviRia.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-using ZXing;
 using ZXing.Mobile;
 using ZXing.Net.Mobile.Forms;
 
