@@ -327,6 +327,7 @@ namespace RALRIVEL
                 IsPresented = false;
                 Master = _viewFactory.Resolve<MenuPageViewModel>();
                 MenuPage menu = (MenuPage)base.Master;
+                menu.Menu.ItemSelected += NavigateToMenu;
                 menu.Menu.SelectedItem = null;
                 DelayMenuHide();
             }

@@ -1,5 +1,7 @@
 using System;
 using Xamarin.Forms;
+using RALRIVEL.Views;
+using RALRIVEL.ViewModels;
 using Config;
 using Extensions;
 using DraviRia.Extensions;

@@ -2,6 +2,7 @@ using System.Windows.Input;
 using Config;
 using Enums;
 using Interfaces;
+using DraviRia.ViewModels;
 using Xamarin.Forms;
 using DraviRia.Extensions;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms.Maps;
-using fo = Constants.Fonts;
 
 namespace RALRIVEL.ViewModels
 {

@@ -2,7 +2,7 @@ using Autofac;
 using WCCMobileServiceAgent.Services;
 using DraviRia.ViewModels;
 using WCCExtensions.Interfaces;
-using RALRIVEL.Extensions;
+using Extensions;
 using RALRIVEL;
 using RALRIVEL.ViewModels;
 using Interfaces;

@@ -13,7 +13,8 @@ using WCCMobileServiceAgent.Models;
 using Factories;
 using DraviRia.Extensions;
 using WCCExtensions.Interfaces;
-using RALRIVEL.Extensions;
+using Extensions;
+using Core;
 using Xamarin.Essentials;
 
 namespace RALRIVEL.ViewModels

@@ -15,6 +15,17 @@ namespace RALRIVEL.Views
 {
     public partial class MyAppointmentsPage : BaseGradientContentPage
     {
+        public MyAppointmentsPage(Interfaces.IAppContext iAppContext) : base(iAppContext)
+        {
+            InitializeComponent();
+            UpdateTemplate();
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            return ((DraviRia.ViewModels.BaseViewModel)BindingContext).OnBackButtonPressed();
+        }
+
         private void UpdateTemplate()
         {
             listView.ItemTemplate = new Xamarin.Forms.DataTemplate(() =>

@@ -1,10 +1,9 @@
 using ExtendedViews;
-using RALRIVEL.Extensions;
+using Extensions;
 using RALRIVEL.ViewModels;
 using DraviRia.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ViewModelBase = DraviRia.ViewModels.ViewModelBase;
 using DraviRia.Extensions.Views;
 using Config;
 using Enums;
@@ -15,7 +14,6 @@ namespace RALRIVEL.Views
     {
         public static readonly BindableProperty ViewModelStringProperty =
           BindableProperty.Create("ViewModelString", typeof(string), typeof(MyAppointmentsPage), "", BindingMode.TwoWay);
-        public string ViewModelString { get; set; }
 
         private struct TileLayoutData
         {

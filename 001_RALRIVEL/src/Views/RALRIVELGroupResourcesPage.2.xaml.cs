@@ -143,8 +143,8 @@ namespace RALRIVEL.Views
                 SeparatorColor = Color.Transparent,
                 IsGroupingEnabled = true,
                 Footer = "",
-                ItemTemplate = new DataTemplate(LoadResourceItemTemplate),
-                GroupHeaderTemplate = new DataTemplate(LoadGroupHeaderTemplate)
+                ItemTemplate = new DataTemplate(CreateResourceCell),
+                GroupHeaderTemplate = new DataTemplate(CreateGroupHeaderCell)
             };
             resourcelist.SetBinding(ListView.ItemsSourceProperty, "Items");
             resourcelist.SetBinding(WidthRequestProperty, "ListViewWidth");

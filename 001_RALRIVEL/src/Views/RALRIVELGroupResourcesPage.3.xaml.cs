@@ -4,7 +4,6 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 using Xamarin.Forms.Xaml;
-using Services = ServiceLocator.ServiceLocator;
 using Autofac;
 using System.Net.Http;
 using Lottie.Forms;

@@ -6,6 +6,7 @@ using Config;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using RALRIVEL.ViewModels;
 using DraviRia.Extensions;
 
 namespace RALRIVEL.Views

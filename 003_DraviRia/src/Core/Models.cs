@@ -65,6 +65,8 @@ namespace Core
         public string AppointmentTime { get; set; }
         public string AppointmentModeDescription { get; set; }
         public string DocsToBring { get; set; }
+        /// <summary>Whether the page shows what to bring (Configuration.DisableAppointmentsWhatToBringInfo).</summary>
+        public bool EnableWhatToBrindDocsInfo { get; set; }
     }
 
     public class MobileAllAccounts

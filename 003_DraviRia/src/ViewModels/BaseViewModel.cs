@@ -203,6 +203,10 @@ namespace DraviRia.ViewModels
                 case WebServiceRequestType.GETAPPVERSION: return await _webservice.GetSParams(payload, "GetAppVersion");
                 case WebServiceRequestType.GETANALYTICSSTATUSES: return await _webservice.GetSParams(payload, "GetAnalyticsStatuses");
                 case WebServiceRequestType.GETBENEFITURL: return await _webservice.GetSParams(payload, "GetBenefitURL");
+                case WebServiceRequestType.GETCLINICS: return await _webservice.GetClinics(payload, "GetClinics");
+                case WebServiceRequestType.GETSTORES: return await _webservice.GetStores(payload, "GetStores");
+                case WebServiceRequestType.GEOADDRESS: return await _webservice.GeoAddress(payload, "GeoAddress");
+                case WebServiceRequestType.GETAPPOINTMENTS: return await _webservice.GetAppointments(payload, "GetAppointments");
                 default: throw new ArgumentOutOfRangeException(nameof(requestType));
             }
         }

@@ -24,6 +24,10 @@ namespace WCCMobileServiceAgent.Services
         Task<MobileGroupResourceLinkModel[]> GetResourceLinks(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
         Task<MobileBroadcastMessage[]> GetBroadcastMessages(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
         Task<MobileReleaseNote[]> GetReleaseNotes(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
+        Task<MobileClinic[]> GetClinics(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
+        Task<MobileStore[]> GetStores(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
+        Task<MobileGeoAddress[]> GeoAddress(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
+        Task<MobileAppointment[]> GetAppointments(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
         Task<MobileSParams[]> GetSParams(RequestParams paramsK, string requestType, bool isShowSuccessAlert = false, bool isHandler = false);
     }
 }

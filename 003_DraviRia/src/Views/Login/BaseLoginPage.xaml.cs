@@ -93,7 +93,7 @@ namespace DraviRia.Views.Login
 		/// The view model.
 		/// </summary>
 		/// <value>The view model.</value>
-		public BaseLoginPageViewModel ViewModel => BindingContext as BaseLoginPageViewModel;
+		public BaseViewModel ViewModel => BindingContext as BaseViewModel;
 
 		private static byte[] GetBytes(string str)
 		{
