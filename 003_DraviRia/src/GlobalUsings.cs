@@ -4,3 +4,4 @@ global using NavigationPage = Xamarin.Forms.NavigationPage;
 global using IDeviceCamera = Interfaces.IDeviceCamera;
 global using IDeviceCameraEventArgs = Interfaces.IDeviceCameraEventArgs;
 global using iOS = Xamarin.Forms.PlatformConfiguration.iOS;
+global using Button = Xamarin.Forms.Button;
