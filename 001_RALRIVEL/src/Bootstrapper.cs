@@ -35,7 +35,7 @@ namespace RALRIVEL
             DependencyService.Register<IConfiguration, Configuration>();
             DependencyService.Register<IThemeManager, ThemeManager>();
             DependencyService.Register<IMessages, Messages>();
-            DependencyService.Register<IMenu, Menu>();
+            DependencyService.Register<IMenu, Config.Menu>();
             DependencyService.RegisterSingleton<IAppContext>(new BaseAppContext { ApplicationInstance = _application });
             base.ConfigureContainer(builder);
             builder.RegisterAssemblyTypes(typeof(App).Assembly, typeof(BaseViewModel).Assembly)

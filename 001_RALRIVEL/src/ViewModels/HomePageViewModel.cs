@@ -36,7 +36,7 @@ namespace RALRIVEL.ViewModels
             base.refresh();
             HomePageMenu2Title = Config.Configuration.TextFoodBalance[App.LangNum];
             HomePageMenu4Title = Config.Configuration.TextRALRIVELLocations[App.LangNum];
-            HomePageMenu5Title = config.EnableIBCLC ? Configuration.TextIBCLC[App.LangNum] : Config.Configuration.TextRALRIVELGrocers[App.LangNum];
+            HomePageMenu5Title = config.EnableIBCLC ? Config.Configuration.TextIBCLC[App.LangNum] : Config.Configuration.TextRALRIVELGrocers[App.LangNum];
             OnPropertyChanged("HomePageMenu1ImageURL");
             OnPropertyChanged("HomePageMenu2ImageURL");
             OnPropertyChanged("HomePageMenu3ImageURL");

@@ -118,7 +118,7 @@ namespace RALRIVEL.ViewModels
                         FamilyID = $"Family ID: {familyID}";
                         break;
                     case 5:
-                        UserName = $"{global::Config.BaseConfiguration.TextLoggedInWith[global::Config.BaseConfiguration.LangNum]} {UCase(CurrentUser.availablelogintype.Name)}";
+                        UserName = $"{(global::Config.BaseConfiguration.TextLoggedInWith[global::Config.BaseConfiguration.LangNum])} {UCase(CurrentUser.availablelogintype.Name)}";
                         FamilyID = $"Family ID: {familyID}";
                         break;
                     default:
@@ -128,7 +128,7 @@ namespace RALRIVEL.ViewModels
 
                 }
 
-                WelcomeName = $"{global::Config.BaseConfiguration.TextWelcome[global::Config.BaseConfiguration.LangNum]} {UCase(CurrentUser.FirstName)} {UCase(CurrentUser.LastName)}";
+                WelcomeName = $"{(global::Config.BaseConfiguration.TextWelcome[global::Config.BaseConfiguration.LangNum])} {UCase(CurrentUser.FirstName)} {UCase(CurrentUser.LastName)}";
                 OnPropertyChanged(nameof(WelcomeName));
             }
 

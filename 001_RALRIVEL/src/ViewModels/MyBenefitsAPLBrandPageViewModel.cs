@@ -140,7 +140,7 @@ namespace RALRIVEL.ViewModels
         }
         private void cleanup()
         {
-            ContentURL = Config.BaseConfiguration.Content_Base + Config.BaseConfiguration.LangCodeList[Config.BaseConfiguration.LangNum] + "/content_00.html?image=loading.png";
+            ContentURL = global::Config.BaseConfiguration.Content_Base + global::Config.BaseConfiguration.LangCodeList[global::Config.BaseConfiguration.LangNum] + "/content_00.html?image=loading.png";
         }
 
         public MyBenefitsAPLBrandPageViewModel()
@@ -173,8 +173,8 @@ namespace RALRIVEL.ViewModels
                    CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.EndsWith(".00") ||
                    !CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.Contains("."))
                 {
-                    this.IssuedQuantity = string.Format("{0} {1} ${2}.00", Config.BaseConfiguration.TextIssuedQuantity[Config.BaseConfiguration.LangNum]
-                                                                           , Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.IssuedQuantity = string.Format("{0} {1} ${2}.00", global::Config.BaseConfiguration.TextIssuedQuantity[global::Config.BaseConfiguration.LangNum]
+                                                                           , global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                              CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.Split('.')[0]);
                 }
                 else if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.EndsWith(".1") ||
@@ -187,29 +187,29 @@ namespace RALRIVEL.ViewModels
                          CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.EndsWith(".8") ||
                          CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.EndsWith(".9"))
                 {
-                    this.IssuedQuantity = string.Format("{0} {1} ${2}0", Config.BaseConfiguration.TextIssuedQuantity[Config.BaseConfiguration.LangNum]
-                                                                           , Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.IssuedQuantity = string.Format("{0} {1} ${2}0", global::Config.BaseConfiguration.TextIssuedQuantity[global::Config.BaseConfiguration.LangNum]
+                                                                           , global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                              CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString);
                 }
                 else
                 {
-                    this.IssuedQuantity = string.Format("{0} {1} ${2}", Config.BaseConfiguration.TextIssuedQuantity[Config.BaseConfiguration.LangNum]
-                                                                       , Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.IssuedQuantity = string.Format("{0} {1} ${2}", global::Config.BaseConfiguration.TextIssuedQuantity[global::Config.BaseConfiguration.LangNum]
+                                                                       , global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                          CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString);
                 }
 
                 if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.CapCheckFlag == "Y")
                 {
-                    this.RemainingQuantity = Config.BaseConfiguration.TextIfCapCheckFlagIsY1[Config.BaseConfiguration.LangNum] + ". " + Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum]
-                                              + " " + Config.BaseConfiguration.TextIfCapCheckFlagIsY2[Config.BaseConfiguration.LangNum] + ".";
+                    this.RemainingQuantity = global::Config.BaseConfiguration.TextIfCapCheckFlagIsY1[global::Config.BaseConfiguration.LangNum] + ". " + global::Config.BaseConfiguration.TextPlease[global::Config.BaseConfiguration.LangNum]
+                                              + " " + global::Config.BaseConfiguration.TextIfCapCheckFlagIsY2[global::Config.BaseConfiguration.LangNum] + ".";
                 }
                 // Check for quantity remaining, in format x.0.
                 else if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".0") ||
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".00") ||
                     !CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.Contains("."))
                 {
-                    this.RemainingQuantity = string.Format("{0} {1} ${2}.00", Config.BaseConfiguration.TextRemainingQuantity[Config.BaseConfiguration.LangNum],
-                                                                       Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.RemainingQuantity = string.Format("{0} {1} ${2}.00", global::Config.BaseConfiguration.TextRemainingQuantity[global::Config.BaseConfiguration.LangNum],
+                                                                       global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                        CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.Split('.')[0]);
                 }
                 else if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".1") ||
@@ -222,14 +222,14 @@ namespace RALRIVEL.ViewModels
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".8") ||
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".9"))
                 {
-                    this.RemainingQuantity = string.Format("{0} {1} ${2}0", Config.BaseConfiguration.TextRemainingQuantity[Config.BaseConfiguration.LangNum],
-                                                                       Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.RemainingQuantity = string.Format("{0} {1} ${2}0", global::Config.BaseConfiguration.TextRemainingQuantity[global::Config.BaseConfiguration.LangNum],
+                                                                       global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                        CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantity);
                 }
                 else
                 {
-                    this.RemainingQuantity = string.Format("{0} {1} ${2}", Config.BaseConfiguration.TextRemainingQuantity[Config.BaseConfiguration.LangNum],
-                                                                       Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.RemainingQuantity = string.Format("{0} {1} ${2}", global::Config.BaseConfiguration.TextRemainingQuantity[global::Config.BaseConfiguration.LangNum],
+                                                                       global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                        CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantity);
                 }
             }
@@ -239,41 +239,41 @@ namespace RALRIVEL.ViewModels
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.EndsWith(".00") ||
                     !CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.Contains("."))
                 {
-                    this.IssuedQuantity = string.Format("{0} {1} {2} {3}", Config.BaseConfiguration.TextIssuedQuantity[Config.BaseConfiguration.LangNum]
-                                                                       , Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.IssuedQuantity = string.Format("{0} {1} {2} {3}", global::Config.BaseConfiguration.TextIssuedQuantity[global::Config.BaseConfiguration.LangNum]
+                                                                       , global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                          CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString.Split('.')[0], CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FoodPackageSize);
                 }
                 else
                 {
-                    this.IssuedQuantity = string.Format("{0} {1} {2} {3}", Config.BaseConfiguration.TextIssuedQuantity[Config.BaseConfiguration.LangNum]
-                                                                    , Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.IssuedQuantity = string.Format("{0} {1} {2} {3}", global::Config.BaseConfiguration.TextIssuedQuantity[global::Config.BaseConfiguration.LangNum]
+                                                                    , global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                          CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.IssuedQuantityString, CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FoodPackageSize);
                 }
 
                 if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.CapCheckFlag == "Y")
                 {
-                    this.RemainingQuantity = Config.BaseConfiguration.TextIfCapCheckFlagIsY1[Config.BaseConfiguration.LangNum] + ". " + Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum]
-                                             + " " + Config.BaseConfiguration.TextIfCapCheckFlagIsY2[Config.BaseConfiguration.LangNum] + ".";
+                    this.RemainingQuantity = global::Config.BaseConfiguration.TextIfCapCheckFlagIsY1[global::Config.BaseConfiguration.LangNum] + ". " + global::Config.BaseConfiguration.TextPlease[global::Config.BaseConfiguration.LangNum]
+                                             + " " + global::Config.BaseConfiguration.TextIfCapCheckFlagIsY2[global::Config.BaseConfiguration.LangNum] + ".";
                 }
                 // Check for quantity remaining, in format x.0.
                 else if (CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".0") ||
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.EndsWith(".00") ||
                     !CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.Contains("."))
                 {
-                    this.RemainingQuantity = string.Format("{0} {1} {2} {3}", Config.BaseConfiguration.TextRemainingQuantity[Config.BaseConfiguration.LangNum],
-                                                                       Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.RemainingQuantity = string.Format("{0} {1} {2} {3}", global::Config.BaseConfiguration.TextRemainingQuantity[global::Config.BaseConfiguration.LangNum],
+                                                                       global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                        CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantityString.Split('.')[0], CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FoodPackageSize);
                 }
                 else
                 {
-                    this.RemainingQuantity = string.Format("{0} {1} {2} {3}", Config.BaseConfiguration.TextRemainingQuantity[Config.BaseConfiguration.LangNum],
-                                                                       Config.BaseConfiguration.TextIs[Config.BaseConfiguration.LangNum],
+                    this.RemainingQuantity = string.Format("{0} {1} {2} {3}", global::Config.BaseConfiguration.TextRemainingQuantity[global::Config.BaseConfiguration.LangNum],
+                                                                       global::Config.BaseConfiguration.TextIs[global::Config.BaseConfiguration.LangNum],
                                                                        CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.RemainingQuantity, CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FoodPackageSize);
                 }
             }
             // Update fallback messages
-            FallbackMessage1 = CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FallbackMark.Equals("") ? "" : Config.BaseConfiguration.TextFallbackMessage1[Config.BaseConfiguration.LangNum];
-            FallbackMessage2 = CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FallbackMark.Equals("") ? "" : Config.BaseConfiguration.TextFallbackMessage2[Config.BaseConfiguration.LangNum];
+            FallbackMessage1 = CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FallbackMark.Equals("") ? "" : global::Config.BaseConfiguration.TextFallbackMessage1[global::Config.BaseConfiguration.LangNum];
+            FallbackMessage2 = CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit.FallbackMark.Equals("") ? "" : global::Config.BaseConfiguration.TextFallbackMessage2[global::Config.BaseConfiguration.LangNum];
 
             this.Content_Navigate();
             _iAppContext.DefaultMenuType = Enums.MenuType.MYBENEFITS;

@@ -99,7 +99,7 @@ namespace RALRIVEL.Views
             {
                 _alertMessage = value;
                 OnPropertyChanged("AlertMessage");
-                DisplayAlert(Config.BaseConfiguration.TextInfo[Config.BaseConfiguration.LangNum], _alertMessage, Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
+                DisplayAlert(global::Config.BaseConfiguration.TextInfo[global::Config.BaseConfiguration.LangNum], _alertMessage, global::Config.BaseConfiguration.TextOK[global::Config.BaseConfiguration.LangNum]);
 
             }
 
@@ -111,7 +111,7 @@ namespace RALRIVEL.Views
             set
             {
                 SetValue(ViewModelStringProperty, value);
-                DisplayAlert(Config.BaseConfiguration.TextInfo[Config.BaseConfiguration.LangNum], ViewModelString, Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
+                DisplayAlert(global::Config.BaseConfiguration.TextInfo[global::Config.BaseConfiguration.LangNum], ViewModelString, global::Config.BaseConfiguration.TextOK[global::Config.BaseConfiguration.LangNum]);
 
             }
         }

@@ -34,14 +34,14 @@ namespace RALRIVEL.Views
 
             //Accessibility for food scan icon from Upc Pages
             ExtendedViews.AccessibilityEffect.SetInAccessibleTree(imgBarCode, false);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(EligibleImage, Config.BaseConfiguration.TextEligibleImage[Config.BaseConfiguration.LangNum]);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(BenefitItemImage, Config.BaseConfiguration.TextBenefitImage[Config.BaseConfiguration.LangNum]);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnSubmit, Config.BaseConfiguration.TextSubmitUPC[Config.BaseConfiguration.LangNum]);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnFullScan, Config.BaseConfiguration.TextUPCScan[Config.BaseConfiguration.LangNum]);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnScan, Config.BaseConfiguration.TextUPCScan[Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(EligibleImage, global::Config.BaseConfiguration.TextEligibleImage[global::Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(BenefitItemImage, global::Config.BaseConfiguration.TextBenefitImage[global::Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnSubmit, global::Config.BaseConfiguration.TextSubmitUPC[global::Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnFullScan, global::Config.BaseConfiguration.TextUPCScan[global::Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(btnScan, global::Config.BaseConfiguration.TextUPCScan[global::Config.BaseConfiguration.LangNum]);
 
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUPCNotAprvd1, config.GetTextUPCNotRALRIVELApproved1()[Config.BaseConfiguration.LangNum]);
-            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUPCDisclaimer, config.GetTextUPCNotApprovedDisclaimer()[Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUPCNotAprvd1, config.GetTextUPCNotRALRIVELApproved1()[global::Config.BaseConfiguration.LangNum]);
+            ExtendedViews.AccessibilityEffect.SetAccessibilityLabel(lblUPCDisclaimer, config.GetTextUPCNotApprovedDisclaimer()[global::Config.BaseConfiguration.LangNum]);
 
             this.BindingContextChanged += (sender, e) =>
             {
@@ -76,7 +76,7 @@ namespace RALRIVEL.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (Config.BaseConfiguration.EnableHeaderOffset)
+            if (global::Config.BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
             }

@@ -55,6 +55,8 @@ namespace Core
         public string Source { get; set; }
         public string FoodBalanceMsg { get; set; }
         public string OnAPL { get; set; }
+        /// <summary>The colour a list shows the benefit in (the selected one is highlighted).</summary>
+        public string MyColor { get; set; }
 
         public string IssuedQuantityString => IssuedQuantity.ToString(CultureInfo.InvariantCulture);
         public string RemainingQuantityString => RemainingQuantity.ToString(CultureInfo.InvariantCulture);

@@ -112,5 +112,13 @@ namespace Interfaces
         string[] GetUPCNotRALRIVELApprovedLinkSubject2();
         TextType TextTypeTextOrHtml { get; }
         string[] UPCNotRALRIVELApproved2();
+        string AddHtmlBody(string text = "", string size = "14", string color = "");
+        string[] GetHelpDeskEmail();
+        string[] GetHelpDeskPhone();
+        string[] GetTextZalvenexRALRIVELServicesHelpdesk();
+        string[] GetTexteRALRIVELCustomerService();
+        string[] GetThisinstitutionisanequalopportunityprovider();
+        string RemoveHtml(string text = "");
+
     }
 }

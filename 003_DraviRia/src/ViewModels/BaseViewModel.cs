@@ -71,6 +71,9 @@ namespace DraviRia.ViewModels
         public Color EntryTextColor => _themeManager.TextFieldEntryTextColor;
         public Color HyperLinkColor => _themeManager.HyperLinkColor;
         public string FontFamily => _themeManager.FontFamily;
+        public double FontSizeSmallR => BaseThemeManager.FontRSmallD;
+        public double FontSizeXXLarge => BaseThemeManager.FontXXLargeD;
+        public double TextSize2 => BaseThemeManager.TextSize2D;
         public Color BenefitCellColor => _themeManager.BenefitCellColor;
         public Color DarkButtonTextColor => _themeManager.DarkButtonTextColor;
         public Color EntryColorBackground => _themeManager.TextFieldEntryBackgroundColor;
