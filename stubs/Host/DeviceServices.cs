@@ -36,25 +36,13 @@ namespace Host
 
     sealed class PhoneHelper : IHelper
     {
-        public bool IsPaddingNeeded
-        {
-            get { return false; }
-        }
+        public bool IsPaddingNeeded => false;
 
-        public bool IsFooterNeeded
-        {
-            get { return false; }
-        }
+        public bool IsFooterNeeded => false;
 
-        public bool DeviceNotchIsAvailable
-        {
-            get { return false; }
-        }
+        public bool DeviceNotchIsAvailable => false;
 
-        public bool IsPushNotificationPermissionGranted
-        {
-            get { return true; }
-        }
+        public bool IsPushNotificationPermissionGranted => true;
 
         public void RequestPushNotificationPermission()
         {
@@ -133,25 +121,13 @@ namespace Host
     {
         sealed class Settings : IDeviceCameraEventArgs
         {
-            public bool isCameraAvailable
-            {
-                get { return true; }
-            }
+            public bool isCameraAvailable => true;
 
-            public bool isFlashAvailable
-            {
-                get { return true; }
-            }
+            public bool isFlashAvailable => true;
 
-            public bool isRearCameraAvailable
-            {
-                get { return true; }
-            }
+            public bool isRearCameraAvailable => true;
 
-            public bool isFrontCameraAvailable
-            {
-                get { return true; }
-            }
+            public bool isFrontCameraAvailable => true;
         }
 
         public event EventHandler<IDeviceCameraEventArgs> cameraSettingsObtained;

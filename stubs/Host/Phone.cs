@@ -52,27 +52,15 @@ namespace Host
         /// <summary>The phone's position for the app's IMyLocation; null: RALRIVEL_PHONE_LOCATION, else 38.5816, -121.4944.</summary>
         public static (double Latitude, double Longitude)? Location { get; set; }
 
-        internal static Phone Current
-        {
-            get { return Volatile.Read(ref s_current); }
-        }
+        internal static Phone Current => Volatile.Read(ref s_current);
 
-        internal static UiThread CurrentUi
-        {
-            get { return Current?._ui; }
-        }
+        internal static UiThread CurrentUi => Current?._ui;
 
         /// <summary>The app that runs on this phone.</summary>
-        public Application App
-        {
-            get { return _app; }
-        }
+        public Application App => _app;
 
         /// <summary>The app closed itself (IAppHelper.CloseApp, Application.Quit) or was left with the back button.</summary>
-        public bool Closed
-        {
-            get { return _closed; }
-        }
+        public bool Closed => _closed;
 
         /// <summary>Every URI the app asked the phone to open, in order.</summary>
         public IReadOnlyList<string> Opened
@@ -99,10 +87,7 @@ namespace Host
         }
 
         /// <summary>The title of the page shown.</summary>
-        public string Title
-        {
-            get { return _closed ? "closed" : _ui.Invoke(() => Read().Title, UiTimeout); }
-        }
+        public string Title => _closed ? "closed" : _ui.Invoke(() => Read().Title, UiTimeout);
 
         public static Phone Start(Func<Application> createApp)
         {
@@ -162,22 +147,20 @@ namespace Host
             return _ui.Invoke(() => Read().Text, UiTimeout);
         }
 
-        /// <summary>Types into an Entry/Editor/SearchBar (by name or placeholder), a DatePicker ("MM/dd/yyyy"), Picker (item text), Slider or Stepper.</summary>
+        /// <summary>Types into an Entry or Editor (by name or placeholder), a DatePicker ("MM/dd/yyyy"), a Picker (item text) or a Slider.</summary>
         public void Type(string nameOrPlaceholder, string text)
         {
             Act(screen =>
             {
-                Input input = Find(screen.Inputs, i => i.Keys, nameOrPlaceholder);
-                if (input == null)
-                {
-                    throw new HostException("Nothing to type into called \"" + nameOrPlaceholder + "\" on screen:\n" + screen.Text);
-                }
-                if (input.Refusal != null)
-                {
-                    throw new HostException("\"" + nameOrPlaceholder + "\" " + input.Refusal + ".");
-                }
+                Input input = FindInput(screen, nameOrPlaceholder);
                 return () => input.Set(text ?? "");
             });
+        }
+
+        /// <summary>Presses the keyboard's Enter (Done) key in an Entry or Editor (its Completed event and ReturnCommand).</summary>
+        public void Enter(string nameOrPlaceholder)
+        {
+            Act(screen => FindInput(screen, nameOrPlaceholder).Submit ?? throw new HostException("\"" + nameOrPlaceholder + "\" has no Enter key."));
         }
 
         /// <summary>Taps a button, tappable view, span, toolbar item, switch, list row or map pin by name or shown text.</summary>
@@ -248,11 +231,7 @@ namespace Host
         {
             Act(screen => () =>
             {
-                object alert;
-                lock (_alerts)
-                {
-                    alert = _alerts.LastOrDefault();
-                }
+                object alert = TopAlert();
                 if (alert != null)
                 {
                     Close(alert, null);
@@ -279,11 +258,7 @@ namespace Host
         {
             Act(screen =>
             {
-                object alert;
-                lock (_alerts)
-                {
-                    alert = _alerts.LastOrDefault();
-                }
+                object alert = TopAlert();
                 if (alert == null)
                 {
                     throw new HostException("No alert is open.");
@@ -390,7 +365,6 @@ namespace Host
             Device.SetIdiom(TargetIdiom.Phone);
             MessagingCenter.Subscribe<Page, AlertArguments>(s_subscriber, Page.AlertSignalName, (page, args) => Current?.Open(args));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_subscriber, Page.ActionSheetSignalName, (page, args) => Current?.Open(args));
-            MessagingCenter.Subscribe<Page, PromptArguments>(s_subscriber, Page.PromptSignalName, (page, args) => Current?.Open(args));
         }
 
         internal void RecordOpened(Uri uri)
@@ -441,6 +415,14 @@ namespace Host
             OpenInfoWindow = pin.SendMarkerClick() ? null : pin;
         }
 
+        object TopAlert()
+        {
+            lock (_alerts)
+            {
+                return _alerts.LastOrDefault();
+            }
+        }
+
         void Open(object alert)
         {
             lock (_alerts)
@@ -463,9 +445,6 @@ namespace Host
                 case ActionSheetArguments s:
                     s.SetResult(button ?? s.Cancel);
                     break;
-                case PromptArguments p:
-                    p.Result.TrySetResult(button != null && button == p.Accept ? p.InitialValue ?? "" : null);
-                    break;
             }
         }
 
@@ -483,10 +462,6 @@ namespace Host
                     buttons.Add(s.Destruction);
                     buttons.Add(s.Cancel);
                     break;
-                case PromptArguments p:
-                    buttons.Add(p.Accept);
-                    buttons.Add(p.Cancel);
-                    break;
             }
             return buttons.Where(b => !string.IsNullOrEmpty(b)).ToList();
         }
@@ -503,10 +478,6 @@ namespace Host
                     break;
                 case ActionSheetArguments s:
                     title = s.Title;
-                    break;
-                case PromptArguments p:
-                    title = p.Title;
-                    message = p.Message;
                     break;
             }
             string text = (ScreenReader.Clean(title) ?? "") + ":";
@@ -697,7 +668,7 @@ namespace Host
                 {
                     action();
                 }
-                catch (Exception e)
+                catch (Exception e) when (!(e is HostException))
                 {
                     appError = e;
                 }
@@ -774,6 +745,20 @@ namespace Host
             {
                 throw new HostException("The app has closed.");
             }
+        }
+
+        static Input FindInput(ScreenReader screen, string nameOrPlaceholder)
+        {
+            Input input = Find(screen.Inputs, i => i.Keys, nameOrPlaceholder);
+            if (input == null)
+            {
+                throw new HostException("Nothing to type into called \"" + nameOrPlaceholder + "\" on screen:\n" + screen.Text);
+            }
+            if (input.Refusal != null)
+            {
+                throw new HostException("\"" + nameOrPlaceholder + "\" " + input.Refusal + ".");
+            }
+            return input;
         }
 
         /// <summary>Exact match first, then ignoring case; the first in screen order.</summary>

@@ -44,15 +44,9 @@ namespace Host
             }
         }
 
-        public OSAppTheme RequestedTheme
-        {
-            get { return OSAppTheme.Light; }
-        }
+        public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        public string RuntimePlatform
-        {
-            get { return Device.Android; }
-        }
+        public string RuntimePlatform => Device.Android;
 
         public void BeginInvokeOnMainThread(Action action)
         {
@@ -188,20 +182,11 @@ namespace Host
             CurrentOrientation = DeviceOrientation.Portrait;
         }
 
-        public override Size PixelScreenSize
-        {
-            get { return new Size(Phone.ScreenWidth * 3, Phone.ScreenHeight * 3); }
-        }
+        public override Size PixelScreenSize => new Size(Phone.ScreenWidth * 3, Phone.ScreenHeight * 3);
 
-        public override Size ScaledScreenSize
-        {
-            get { return new Size(Phone.ScreenWidth, Phone.ScreenHeight); }
-        }
+        public override Size ScaledScreenSize => new Size(Phone.ScreenWidth, Phone.ScreenHeight);
 
-        public override double ScalingFactor
-        {
-            get { return 3; }
-        }
+        public override double ScalingFactor => 3;
     }
 
     /// <summary>

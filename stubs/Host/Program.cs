@@ -7,7 +7,7 @@ namespace Host
 {
     public static class Program
     {
-        const string Help = "commands: show | type <name> <text…> | tap <name or text…> | row <n> | menu | back | answer <button…> | scan <digits> | wait <seconds> | sleep | resume | quit";
+        const string Help = "commands: show | type <name> <text…> | enter <name> | tap <name or text…> | row <n> | menu | back | answer <button…> | scan <digits> | wait <seconds> | sleep | resume | quit";
 
         public static int Main(string[] args)
         {
@@ -87,6 +87,10 @@ namespace Host
                         phone.Type(split < 0 ? rest : rest.Substring(0, split), split < 0 ? "" : rest.Substring(split + 1));
                         break;
                     }
+                case "enter":
+                    Need(rest, "enter <name>");
+                    phone.Enter(rest);
+                    break;
                 case "tap":
                     Need(rest, "tap <name or text…>");
                     phone.Tap(rest);

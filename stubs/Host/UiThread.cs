@@ -44,16 +44,10 @@ namespace Host
         /// <summary>Runs after every work item and timer, on this thread (the Phone keeps pages in step there).</summary>
         public Action AfterEachItem { get; set; }
 
-        public bool IsCurrent
-        {
-            get { return Thread.CurrentThread == _thread; }
-        }
+        public bool IsCurrent => Thread.CurrentThread == _thread;
 
         /// <summary>Async void methods started on this thread and not yet finished.</summary>
-        public int PendingAsyncOperations
-        {
-            get { return Volatile.Read(ref _asyncOperations); }
-        }
+        public int PendingAsyncOperations => Volatile.Read(ref _asyncOperations);
 
         public void Post(Action action)
         {
