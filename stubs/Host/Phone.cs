@@ -37,6 +37,7 @@ namespace Host
         readonly List<string> _opened = new List<string>();
         readonly ConditionalWeakTable<ItemsView, ItemViewCache> _itemViews = new ConditionalWeakTable<ItemsView, ItemViewCache>();
         readonly ConditionalWeakTable<Cell, object> _shownCells = new ConditionalWeakTable<Cell, object>();
+        readonly ConditionalWeakTable<WebView, string> _loadedPages = new ConditionalWeakTable<WebView, string>();
         List<Page> _shown = new List<Page>();
         Application _app;
         volatile bool _closed;
@@ -396,6 +397,31 @@ namespace Host
                 _shownCells.Add(cell, null);
                 cell.SendAppearing();
             }
+        }
+
+        /// <summary>
+        /// A web view on screen loads its URL once per URL, as the Android renderer does: Navigating
+        /// (the app may cancel it, say to open the URL in the browser), then Navigated.
+        /// </summary>
+        internal void WebViewShown(WebView web)
+        {
+            string url = (web.Source as UrlWebViewSource)?.Url;
+            if (url == null || (_loadedPages.TryGetValue(web, out string loaded) && loaded == url))
+            {
+                return;
+            }
+            _loadedPages.AddOrUpdate(web, url);
+            WebViewSource source = web.Source;
+            _ui.Post(() =>
+            {
+                var controller = (IWebViewController)web;
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, source, url);
+                controller.SendNavigating(navigating);
+                if (!navigating.Cancel)
+                {
+                    controller.SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url, WebNavigationResult.Success));
+                }
+            });
         }
 
         /// <summary>The pin whose info window is open (after a tap on the pin), or null.</summary>

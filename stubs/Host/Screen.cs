@@ -223,6 +223,7 @@ namespace Host
                     return;
                 case WebView web:
                     Lines.Add("WEB " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource ? "html" : "none"));
+                    _phone.WebViewShown(web);
                     return;
                 case Map map:
                     VisitMap(map);
