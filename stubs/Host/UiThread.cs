@@ -12,7 +12,7 @@ namespace Host
     /// One thread that runs posted work items and due timers one at a time, in order, as a phone's
     /// main looper does. Exceptions that escape a work item are kept for the Phone to report.
     /// </summary>
-    public sealed class UiThread : IDisposable
+    sealed class UiThread : IDisposable
     {
         sealed class UiTimer
         {
@@ -130,33 +130,40 @@ namespace Host
             }
             T result = default(T);
             ExceptionDispatchInfo error = null;
-            // Not disposed: after a time-out the work item may still run and set it.
-            var done = new ManualResetEventSlim();
+            bool started = false;
+            var done = new ManualResetEventSlim();   // not disposed: after a time-out the item may still run and set it
+            lock (_lock)
             {
-                lock (_lock)
+                if (_stopped)
                 {
-                    if (_stopped)
-                    {
-                        throw new ObjectDisposedException(nameof(UiThread), "The phone has been switched off.");
-                    }
-                    _queue.Enqueue(() =>
-                    {
-                        try
-                        {
-                            result = func();
-                        }
-                        catch (Exception e)
-                        {
-                            error = ExceptionDispatchInfo.Capture(e);
-                        }
-                        finally
-                        {
-                            done.Set();
-                        }
-                    });
-                    Monitor.PulseAll(_lock);
+                    throw new ObjectDisposedException(nameof(UiThread), "The phone has been switched off.");
                 }
-                if (!done.Wait(timeout))
+                _queue.Enqueue(() =>
+                {
+                    Volatile.Write(ref started, true);
+                    try
+                    {
+                        result = func();
+                    }
+                    catch (Exception e)
+                    {
+                        error = ExceptionDispatchInfo.Capture(e);
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                Monitor.PulseAll(_lock);
+            }
+            var clock = Stopwatch.StartNew();
+            while (!done.Wait(50))
+            {
+                if (Volatile.Read(ref _stopped) && !Volatile.Read(ref started))
+                {
+                    throw new ObjectDisposedException(nameof(UiThread), "The phone has been switched off.");
+                }
+                if (timeout != Timeout.InfiniteTimeSpan && clock.Elapsed > timeout)
                 {
                     throw new TimeoutException("The app's UI thread did not answer within " + timeout.TotalSeconds + " s (it is blocked).");
                 }
