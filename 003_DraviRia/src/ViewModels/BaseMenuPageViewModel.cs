@@ -26,6 +26,7 @@ namespace DraviRia.ViewModels
         public BaseMenuPageViewModel(INavigator navigator, IService service, IDialogProvider dialogProvider, IViewFactory viewFactory, IThemeManager themeManager, IAnalyticsReport analyticsreport, IAppContext appContext)
             : base(navigator, service, dialogProvider, viewFactory, themeManager, analyticsreport, appContext)
         {
+            Title = TextMenu;
             MessagingCenter.Subscribe<string, string>("Refresh", "MenuPage", (sender, arg) => refresh());
         }
 
