@@ -1,0 +1,46 @@
+using Xunit;
+
+namespace RALRIVEL.Tests
+{
+    public class LoginTests : AppTest
+    {
+        [Fact]
+        public void LogInShowsHomeWithTheUsersNameAndCardAndTheMenu()
+        {
+            LogInAsMaria();
+            Assert.Contains("6361 0400 1234 5678", Phone.Screen());
+            Phone.Menu();
+            var menu = Phone.Screen();
+            Assert.Contains("Welcome MARIA GARCIA", menu);
+            Assert.Contains("Family ID: 100 200 301", menu);
+            Assert.Contains("- Change Password", menu);
+        }
+
+        [Fact]
+        public void AnEmptyEmailIsRefusedBeforeAnyRequest()
+        {
+            StartAtLogin();
+            Phone.Tap("Login");
+            Assert.Contains("ALERT Alert: Please enter Email", Phone.Screen());
+        }
+
+        [Fact]
+        public void AWrongPasswordShowsTheServersRefusal()
+        {
+            StartAtLogin();
+            LogIn("maria.garcia@example.com", "Wrong0ne1");
+            Assert.Contains("Invalid e-mail or password", Phone.Alert);
+        }
+
+        [Fact]
+        public void LogOutAsksAndReturnsToTheLoginPage()
+        {
+            LogInAsMaria();
+            Phone.Menu();
+            Phone.Tap("Logout");
+            Assert.Contains("Would you like to logout?", Phone.Alert);
+            Phone.Answer("Yes");
+            Phone.WaitFor("(Forgot Password)");
+        }
+    }
+}
