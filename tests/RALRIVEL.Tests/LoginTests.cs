@@ -17,6 +17,19 @@ namespace RALRIVEL.Tests
         }
 
         [Fact]
+        public void ChangePasswordIsOnlyInTheMenuOfAnEmailLogin()
+        {
+            LogInAsMaria();
+            DraviRia.Extensions.CurrentUserSingleton.Instance.CurrentUser.UserLoginType = Enums.UserLoginType.GOOGLE;
+            Phone.Menu();
+            Phone.Tap("Home");
+            Phone.Menu();
+            var menu = Phone.Screen();
+            Assert.Contains("- Resource Links", menu);
+            Assert.DoesNotContain("- Change Password", menu);
+        }
+
+        [Fact]
         public void AnEmptyEmailIsRefusedBeforeAnyRequest()
         {
             StartAtLogin();
