@@ -174,6 +174,15 @@ namespace Host
                         Lines.Add("(" + caption + ")");
                         AddKey(AddTarget(name, Clean(button.Text), button.IsEnabled, button.SendClicked).Keys, button.AutomationId);
                     }
+                    else if (button.Parent is Grid grid)
+                    {
+                        // A bare button laid over labels in its grid cell: a finger on their text lands on it.
+                        Target over = AddTarget(null, null, button.IsEnabled, button.SendClicked);
+                        foreach (Label under in grid.Children.OfType<Label>().Where(l => l.IsVisible && Grid.GetRow(l) == Grid.GetRow(button) && Grid.GetColumn(l) == Grid.GetColumn(button)))
+                        {
+                            AddKey(over.Keys, LabelText(under));
+                        }
+                    }
                     return;
                 case ImageButton imageButton:
                     string shown = name ?? FileOf(imageButton.Source);
