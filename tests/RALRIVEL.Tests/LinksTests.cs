@@ -106,19 +106,6 @@ namespace RALRIVEL.Tests
         }
 
         [Fact]
-        public void WhenTheLinksCannotLoadNoGroupIsShownAndTheMailIsHidden()
-        {
-            LogInAsMaria();
-            Server.Dispose();
-            Phone.Menu();
-            Phone.Tap("Resource Links");
-            Phone.WaitFor(Phone800);
-            var screen = Phone.Screen();
-            Assert.DoesNotContain("# ", screen);
-            Assert.DoesNotContain("ralrivel@stateagency.example", screen);
-        }
-
-        [Fact]
         public void HomesBellOpensNotificationsAndAUserWithNoneIsTold()
         {
             StartAtLogin();

@@ -227,7 +227,7 @@ namespace RALRIVEL.Views
             lblVendorMailI.SetBinding(Label.FontFamilyProperty, "FontFamily");
             lblVendorMailI.SetBinding(Label.FontSizeProperty, "FontSize");
             lblVendorMailI.SetBinding(Label.TextColorProperty, "HyperLinkColor");
-            lblVendorMailI.SetBinding(IsVisibleProperty, "IsNotEmpty");
+            lblVendorMailI.SetBinding(IsVisibleProperty, "IsEmpty");
             contactGrid.Children.Add(lblVendorMailI);
 
             var mailButton = new Button
