@@ -432,6 +432,7 @@ namespace RALRIVEL.ViewModels
             OnPropertyChanged(nameof(StoresTitle));
             OnPropertyChanged(nameof(ClinicsTitle));
             OnPropertyChanged(nameof(TitleLanguageChange));
+            OnPropertyChanged(nameof(TextSelectLanguage));
             OnPropertyChanged(nameof(LoginLogoImageURL));
         }
 

@@ -327,7 +327,7 @@ namespace DraviRia.ViewModels
             else
             {
                 await _dialogProvider.DisplayAlert(Config.BaseConfiguration.TextFailure[Config.BaseConfiguration.LangNum], 
-                    Config.BaseConfiguration.TextChangePasswordIsFailed[Config.BaseConfiguration.LangNum] + " "
+                    config.GetTextChangePasswordIsFailed()[Config.BaseConfiguration.LangNum] + ". "
                     + Config.BaseConfiguration.TextPlease[Config.BaseConfiguration.LangNum] + " "
                     + Config.BaseConfiguration.Texttryagain[Config.BaseConfiguration.LangNum],
                     Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
