@@ -53,7 +53,11 @@ namespace DraviRia.ViewModels
 
         public ICommand AppointmentsCommand => Open(MenuType.MYAPPOINTMENTS);
         public ICommand BenefitsCommand => Open(MenuType.MYBENEFITS);
-        public ICommand UPCScanCommand => Open(MenuType.UPCCamera);
+        public ICommand UPCScanCommand => new Command(async () =>
+        {
+            CurrentUserSingleton.Instance.CurrentUser.MenuTypePriorToCamera = MenuType.HOME;
+            await _iAppContext.RootPage.NavigateToMenuPageAsync(MenuType.UPCCamera);
+        });
         public ICommand ClinicsCommand => Open(MenuType.CLINICS);
         public ICommand StoresCommand => Open(MenuType.STORES);
         public ICommand FamilyInfoCommand => Open(MenuType.LOGOUT);
