@@ -20,6 +20,7 @@ namespace RALRIVEL.Views
         private ExtendedMap _map;
         private string _currentDistance;
         private bool _currentlocation;
+        private Position _currentPosition;
         private IConfiguration config = Xamarin.Forms.DependencyService.Get<IConfiguration>();
 
         public ClinicsPage(IAppContext iAppContext) : base(iAppContext)
@@ -98,12 +99,13 @@ namespace RALRIVEL.Views
 
         public void BeginInvokeOnMainThreadAsync(ObservableCollection<IMapModel> pinsList, Position currentLocation, string distanceRange, bool isUserLocation)
         {
-            if ((int.Parse(distanceRange) == 0 && int.Parse(CurrentDistance) == 0) || ((int.Parse(CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation)))
+            if ((int.Parse(distanceRange) == 0 && int.Parse(CurrentDistance) == 0) || ((int.Parse(CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation && _currentPosition == currentLocation)))
             {
                 return;
             }
 
             CurrentDistance = distanceRange;
+            _currentPosition = currentLocation;
             int delay = 0;
             try
             {

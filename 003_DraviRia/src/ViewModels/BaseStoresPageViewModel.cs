@@ -26,8 +26,9 @@ namespace DraviRia.ViewModels
 
     /// <summary>
     /// A map of places within a radius of the phone's position or of a searched address or ZIP code: the stores
-    /// (or, with FarmersMarketsOnly, the farmers markets); clinics are the same page with another request.
+    /// (or, with FarmersMarketsOnly, the farmers markets); BaseClinicsPageViewModel asks for the clinics instead.
     /// The page follows the static events: OnListChange (new places), OnCurrentLocationChange, OnSliderValueChange.
+    /// The events are static, so only the view model of the map page on screen (the last refreshed) raises them.
     /// </summary>
     public class BaseStoresPageViewModel : BaseViewModel
     {
@@ -40,6 +41,7 @@ namespace DraviRia.ViewModels
         string _addressToSearch;
         Position _position;
         bool _isUserLocation = true;
+        static BaseStoresPageViewModel _shown;
 
         public BaseStoresPageViewModel()
         {
@@ -50,13 +52,15 @@ namespace DraviRia.ViewModels
         {
             _someAccurateValue = DefaultRadius;
             var pageName = GetType().Name.Replace("ViewModel", "");
+            // The subscriber is a shared name: drop the earlier view models' subscriptions, so only this page's view model refreshes.
+            MessagingCenter.Unsubscribe<string, string>("Refresh", pageName);
             MessagingCenter.Subscribe<string, string>("Refresh", pageName, (sender, arg) => refresh());
         }
 
         /// <summary>The places the last search found, nearest first.</summary>
         public ObservableCollection<IMapModel> MapStores { get => _mapStores; set => SetProperty(ref _mapStores, value); }
 
-        /// <summary>The search radius in miles, set by the page's slider; a new radius searches again.</summary>
+        /// <summary>The search radius in miles, set by the page's slider; a new radius (0 too) searches again.</summary>
         public decimal SomeAccurateValue
         {
             get => _someAccurateValue;
@@ -65,10 +69,7 @@ namespace DraviRia.ViewModels
                 if (SetProperty(ref _someAccurateValue, value))
                 {
                     OnPropertyChanged(nameof(DistanceRange));
-                    if (value > 0)
-                    {
-                        Search(_position, _isUserLocation);
-                    }
+                    Search(_position, _isUserLocation);
                 }
             }
         }
@@ -85,7 +86,9 @@ namespace DraviRia.ViewModels
         protected virtual WebServiceRequestType PlacesRequest => WebServiceRequestType.GETSTORES;
         protected virtual int DefaultRadius => BaseConfiguration.DefaultStoreRadius;
         protected virtual int MaxRadius => BaseConfiguration.MaxStoreRadius;
-        protected virtual string TextNotAvailableInThatLocation => BaseConfiguration.TextStoresAreNotAvailableinthatlocation[BaseConfiguration.LangNum];
+        protected virtual int MaxCount => BaseConfiguration.MaxStores;
+        protected virtual string TextNoneAvailable => BaseMessages.NoStoresAvailable;
+        protected virtual string TextNotAvailableInThatLocation => BaseMessages.TextStoresarenotavailableinthatlocation[BaseConfiguration.LangNum];
         protected virtual string PageTitle => BaseConfiguration.FarmersMarketsOnly ? BaseConfiguration.TextFarmersMarkets[BaseConfiguration.LangNum] : BaseConfiguration.TextStores[BaseConfiguration.LangNum];
 
         public ICommand BusyCommand => new Command(() => IsBusy = true);
@@ -111,7 +114,7 @@ namespace DraviRia.ViewModels
             var places = (MobileGeoAddress[])await ProcessWebServiceRequest(WebServiceRequestType.GEOADDRESS);
             if (places == null)
             {
-                await _dialogProvider.DisplayAlert(BaseConfiguration.TextInfo[BaseConfiguration.LangNum], TextNotAvailableInThatLocation, BaseConfiguration.TextOK[BaseConfiguration.LangNum]);
+                await ShowNone(false);
                 return;
             }
             ShowPosition(new Position(places[0].Latitude, places[0].Longitude), false);
@@ -162,6 +165,7 @@ namespace DraviRia.ViewModels
 
         public override void refresh()
         {
+            _shown = this;
             FaTitle = GetType().Name;
             base.refresh();
             Title = PageTitle;
@@ -183,13 +187,24 @@ namespace DraviRia.ViewModels
             _isUserLocation = isUserLocation;
             IsBusy = true;
             var places = await ProcessWebServiceRequest(PlacesRequest);
-            MapStores = new ObservableCollection<IMapModel>((places ?? new object[0]).OfType<IMapModel>());
             IsBusy = false;
-            OnListChange(MapStores, position, DistanceRange, isUserLocation);
-            if (places == null && !IsShowingErrorForType[ExceptionType.WCCInternetException.Value])
+            if (_shown != this)
             {
-                await _dialogProvider.DisplayAlert(BaseConfiguration.TextInfo[BaseConfiguration.LangNum], TextNotAvailableInThatLocation, BaseConfiguration.TextOK[BaseConfiguration.LangNum]);
+                return;
             }
+            MapStores = new ObservableCollection<IMapModel>((places ?? new object[0]).OfType<IMapModel>());
+            OnListChange(MapStores, position, DistanceRange, isUserLocation);
+            if (places == null)
+            {
+                await ShowNone(isUserLocation);
+            }
+        }
+
+        /// <summary>Nothing to show: why the request failed, else that there are no places near the phone, or near the searched place.</summary>
+        Task ShowNone(bool isUserLocation)
+        {
+            var message = IsShowingErrorForType.ContainsValue(true) ? _error.Message : isUserLocation ? TextNoneAvailable : TextNotAvailableInThatLocation;
+            return _dialogProvider.DisplayAlert(BaseConfiguration.TextInfo[BaseConfiguration.LangNum], message, BaseConfiguration.TextOK[BaseConfiguration.LangNum]);
         }
 
         public override RequestParams AppendPayLoad(WebServiceRequestType requestType)
@@ -204,7 +219,7 @@ namespace DraviRia.ViewModels
             requestParams.Add("Latitude", _position.Latitude.ToString(CultureInfo.InvariantCulture));
             requestParams.Add("Longitude", _position.Longitude.ToString(CultureInfo.InvariantCulture));
             requestParams.Add("Radius", SomeAccurateValue.ToString(CultureInfo.InvariantCulture));
-            requestParams.Add("Count", BaseConfiguration.MaxStores.ToString());
+            requestParams.Add("Count", MaxCount.ToString());
             if (requestType == WebServiceRequestType.GETSTORES)
             {
                 requestParams.Add("FarmersMarketsOnly", BaseConfiguration.FarmersMarketsOnly ? "1" : "0");

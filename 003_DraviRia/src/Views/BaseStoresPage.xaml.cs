@@ -34,6 +34,7 @@ namespace DraviRia.Views
         CancellationTokenSource throttleCts = new CancellationTokenSource();
         string _currentDistance;
         bool _currentlocation;
+        Position _currentPosition;
 
         #endregion
 
@@ -123,11 +124,12 @@ namespace DraviRia.Views
             {
                 return;
             }
-            if (int.Parse(CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation)
+            if (int.Parse(CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation && _currentPosition == currentLocation)
             {
                 return;
             }
             CurrentDistance = distanceRange;
+            _currentPosition = currentLocation;
             int waitTime = 0;
             try
             {
