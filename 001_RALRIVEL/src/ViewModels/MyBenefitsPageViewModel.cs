@@ -1535,6 +1535,7 @@ namespace RALRIVEL.ViewModels
                 }
             });
 
+            MessagingCenter.Unsubscribe<string, string>("Refresh", "MyBenefitsPage");
             MessagingCenter.Subscribe<string, string>(
             "Refresh",
             "MyBenefitsPage",
