@@ -106,6 +106,7 @@ namespace Host
             {
                 Current?.Dispose();
                 Install();
+                ResetMessaging();
                 DeviceServices.Register();
                 var phone = new Phone(onOpen);
                 Volatile.Write(ref s_current, phone);
@@ -364,6 +365,15 @@ namespace Host
             Device.PlatformServices = new PlatformServices();
             Device.Info = new PhoneDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
+        }
+
+        /// <summary>
+        /// A new start is a new process on a phone: nothing the previous app subscribed to MessagingCenter is
+        /// left (Forms' own ClearSubscribers, internal), and the phone listens again for alerts and action sheets.
+        /// </summary>
+        static void ResetMessaging()
+        {
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).Invoke(null, null);
             MessagingCenter.Subscribe<Page, AlertArguments>(s_subscriber, Page.AlertSignalName, (page, args) => Current?.Open(args));
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(s_subscriber, Page.ActionSheetSignalName, (page, args) => Current?.Open(args));
         }
