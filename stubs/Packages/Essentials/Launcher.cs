@@ -31,23 +31,8 @@ namespace Xamarin.Essentials
 
     public static class Browser
     {
-        public static Task OpenAsync(string uri)
-        {
-            if (string.IsNullOrWhiteSpace(uri))
-            {
-                throw new ArgumentNullException(nameof(uri));
-            }
-            return OpenAsync(new Uri(uri));
-        }
+        public static Task OpenAsync(string uri) => Launcher.OpenAsync(uri);
 
-        public static Task OpenAsync(Uri uri)
-        {
-            if (uri == null)
-            {
-                throw new ArgumentNullException(nameof(uri));
-            }
-            Xamarin.Forms.Device.OpenUri(uri);
-            return Task.CompletedTask;
-        }
+        public static Task OpenAsync(Uri uri) => Launcher.OpenAsync(uri);
     }
 }
