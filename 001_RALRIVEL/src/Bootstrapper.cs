@@ -71,9 +71,6 @@ namespace RALRIVEL
 
         protected override void ConfigureApplication(IContainer container)
         {
-            var screen = Device.Info.ScaledScreenSize;
-            global::Config.BaseConfiguration.DeviceWidth = global::Config.BaseConfiguration.DevWidth = (int)screen.Width;
-            global::Config.BaseConfiguration.DeviceHeight = global::Config.BaseConfiguration.DevHeight = (int)screen.Height;
             var config = DependencyService.Get<IConfiguration>();
             var version = typeof(App).Assembly.GetName().Version;
             config.AppVersion = config.CurrentAppVersion = $"{version.Major}.{version.Minor}";

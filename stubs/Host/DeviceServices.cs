@@ -31,6 +31,14 @@ namespace Host
             var picker = new PhoneMediaPicker();
             DependencyService.RegisterSingleton<IMediaPicker>(picker);
             DependencyService.RegisterSingleton<IDevice>(new PhoneDevice(picker));
+            // What the Android head sets before it loads the app: the screen in device-independent units, at
+            // scale 1, and the theme's sizes for it.
+            global::Config.BaseConfiguration.DeviceWidth = global::Config.BaseConfiguration.DevWidth = (int)Phone.ScreenWidth;
+            global::Config.BaseConfiguration.DeviceHeight = global::Config.BaseConfiguration.DevHeight = (int)Phone.ScreenHeight;
+            global::Config.BaseConfiguration.ScaleWidth = global::Config.BaseConfiguration.ScaleHeight = 1;
+            global::Config.BaseConfiguration.ReverseScale = global::Config.BaseConfiguration.FontScale = 1;
+            global::Config.BaseConfiguration.DMDensity = global::Config.BaseConfiguration.DMScaledDensity = 1;
+            global::Config.BaseThemeManager.SFSAndroid();
         }
     }
 
