@@ -52,7 +52,7 @@ namespace RALRIVEL
             };
             if (config.EnablePushNotification)
             {
-                MessagingCenter.Unsubscribe<string, string>("PushNotification", "PushNotification");
+                MessagingCenter.Unsubscribe<string, PushNotificationModel>("PushNotification", "PushNotification");
                 MessagingCenter.Subscribe<string, PushNotificationModel>("PushNotification", "PushNotification", (sender, arg) =>
                 {
                     PushNotificationModel model = arg;
@@ -61,7 +61,7 @@ namespace RALRIVEL
                 }
                 );
             }
-            MessagingCenter.Unsubscribe<string, string>("PushAction", "PushAction");
+            MessagingCenter.Unsubscribe<string, MenuType>("PushAction", "PushAction");
             MessagingCenter.Subscribe<string, MenuType>("PushAction", "PushAction", (sender, arg) =>
             {
                 MenuType type = arg;
