@@ -62,8 +62,11 @@ namespace RALRIVEL.ViewModels
             var GridWidthValue = BaseConfiguration.DeviceWidth / 2;
             PopUpWidth = GridWidthValue - 10;
 
+            MessagingCenter.Unsubscribe<string, string>("Refresh", "LoginPage");
             MessagingCenter.Subscribe<string, string>("Refresh", "LoginPage", (sender, arg) => { refresh(); });
+            MessagingCenter.Unsubscribe<string, string>("Cleanup", "LoginPageCleanup");
             MessagingCenter.Subscribe<string, string>("Cleanup", "LoginPageCleanup", (sender, arg) => { cleanup(); });
+            MessagingCenter.Unsubscribe<string, MobileUser>("FBLogin", "FBUser");
             MessagingCenter.Subscribe<string, MobileUser>("FBLogin", "FBUser", (sender, arg) =>
                         {
                             var fbUser = arg;
@@ -72,6 +75,7 @@ namespace RALRIVEL.ViewModels
                             OnFacebookButtonPress(fbUser);
                         });
 
+            MessagingCenter.Unsubscribe<string, MobileUser>("SocialProcessFail", "SocialProcessFail");
             MessagingCenter.Subscribe<string, MobileUser>("SocialProcessFail", "SocialProcessFail", (sender, arg) =>
                        {
                            var Model = arg;
@@ -97,12 +101,14 @@ namespace RALRIVEL.ViewModels
                            SocialSignIn = "";
                            IsSocialSignInProcess = false;
                        });
+            MessagingCenter.Unsubscribe<string, bool>("SocialProcess", "SocialProcess");
             MessagingCenter.Subscribe<string, bool>("SocialProcess", "SocialProcess", (sender, arg) =>
             {
                 var Model = arg;
                 IsSocialSignInProcess = Model;
             });
 
+            MessagingCenter.Unsubscribe<string, MobileUser>("GoogleLogin", "GoogleUser");
             MessagingCenter.Subscribe<string, MobileUser>("GoogleLogin", "GoogleUser", (sender, arg) =>
              {
                  var fbUser = arg;
@@ -111,6 +117,7 @@ namespace RALRIVEL.ViewModels
                  OnFacebookButtonPress(fbUser);
              });
 
+            MessagingCenter.Unsubscribe<string, MobileUser>("TwitterLogin", "TwitterUser");
             MessagingCenter.Subscribe<string, MobileUser>("TwitterLogin", "TwitterUser", (sender, arg) =>
              {
                  var fbUser = arg;
@@ -119,6 +126,7 @@ namespace RALRIVEL.ViewModels
                  OnFacebookButtonPress(fbUser);
              });
 
+            MessagingCenter.Unsubscribe<string, MobileUser>("AppleLogin", "AppleUser");
             MessagingCenter.Subscribe<string, MobileUser>("AppleLogin", "AppleUser", (sender, arg) =>
             {
                 var fbUser = arg;
@@ -127,23 +135,27 @@ namespace RALRIVEL.ViewModels
                 OnFacebookButtonPress(fbUser);
             });
 
+            MessagingCenter.Unsubscribe<string, string>("FBLogout", "FBLogout");
             MessagingCenter.Subscribe<string, string>("FBLogout", "FBLogout", (sender, arg) =>
             {
                 CurrentUserSingleton.Instance.CurrentUser = null;
             });
 
+            MessagingCenter.Unsubscribe<string, string>("GoogleLogout", "GoogleLogout");
             MessagingCenter.Subscribe<string, string>("GoogleLogout", "GoogleLogout", (sender, arg) =>
             {
                 CurrentUserSingleton.Instance.CurrentUser = null;
 
             });
 
+            MessagingCenter.Unsubscribe<string, string>("TwitterLogout", "TwitterLogout");
             MessagingCenter.Subscribe<string, string>("TwitterLogout", "TwitterLogout", (sender, arg) =>
             {
                 CurrentUserSingleton.Instance.CurrentUser = null;
 
             });
 
+            MessagingCenter.Unsubscribe<string, string>("AppleLogout", "AppleLogout");
             MessagingCenter.Subscribe<string, string>("AppleLogout", "AppleLogout", (sender, arg) =>
             {
                 CurrentUserSingleton.Instance.CurrentUser = null;
@@ -161,7 +173,7 @@ namespace RALRIVEL.ViewModels
                 if (config.PushNotification.Equals(PushNotificationType.FIREBASE) ||
                     config.PushNotification.Equals(PushNotificationType.AZURE))
                 {
-                    MessagingCenter.Unsubscribe<string, string>("BasePushNotification", "BasePushNotification");
+                    MessagingCenter.Unsubscribe<string, Extensions.PushNotificationModel>("BasePushNotification", "BasePushNotification");
                     MessagingCenter.Subscribe<string, Extensions.PushNotificationModel>("BasePushNotification", "BasePushNotification", (sender, arg) =>
                      {
                          var PushNotificationModel = arg;
@@ -519,6 +531,7 @@ namespace RALRIVEL.ViewModels
             try
             {
                 response = await _webservice.Login(requestParams, "Login", isShowSuccessAlert: false, isHandler: false);
+                if (response == null) return;
                 CurrentUser = new MobileUser();
                 CurrentUser = response;
                 CurrentUser.isRefresh = true;
@@ -640,7 +653,13 @@ namespace RALRIVEL.ViewModels
                 requestParams.Add("DeviceModel", $"{Xamarin.Essentials.DeviceInfo.Manufacturer}-{Xamarin.Essentials.DeviceInfo.Model}");
 
                 RALRIVELResponse = await _webservice.Login(requestParams, "Login", isShowSuccessAlert: false, isHandler: false);
-                if (RALRIVELResponse == null) return;
+                if (RALRIVELResponse == null)
+                {
+                    IsSocialLoginBusy = false;
+                    SocialSignIn = "";
+                    IsSocialSignInProcess = false;
+                    return;
+                }
 
                 CurrentUser = RALRIVELResponse;
 
@@ -745,7 +764,7 @@ namespace RALRIVEL.ViewModels
 
             if (BaseConfiguration.RememberLoginUserName)
             {
-                Application.Current.Properties["login.UserName"] = UserName;
+                Application.Current.Properties["login.UserName"] = CurrentUser.UserName;
             }
             else if (Application.Current.Properties.ContainsKey("login.UserName"))
                 Application.Current.Properties.Remove("login.UserName");
@@ -1521,6 +1540,7 @@ namespace RALRIVEL.ViewModels
                 await Application.Current.SavePropertiesAsync();
             }
 
+            if (emp == null) return;
             _iAnalyticsReport.AnalyticsReportStatus = NewAnalyticsReportStatus;
             _iAnalyticsReport.AnalyticsScreenReportStatus = NewAnalyticsScreenReportStatus;
             _iAnalyticsReport.AnalyticsMethodReportStatus = NewAnalyticsMethodReportStatus;
