@@ -742,6 +742,16 @@ namespace RALRIVEL.ViewModels
                     MobileBenefit m = benefits.ElementAt(0);
                     BenefitsPeriod = String.Format("{0} - {1}", m.BenefitStartDate, m.BenefitEndDate);
                 }
+                else
+                {
+                    if (BenefitItems != null && BenefitItems.Items != null)
+                    {
+                        BenefitItems.Items.Clear();
+                    }
+                    IsNotEmpty = false;
+                    BenefitsPeriod = "";
+                    OnPropertyChanged("IsEmpty");
+                }
             }
 
 
@@ -1012,6 +1022,10 @@ namespace RALRIVEL.ViewModels
                 BaseConfiguration.BenefitsMonthsList = tempList;
                 
                 Futurebenefits = new ObservableCollection<MobileBenefitList>(Futurebenefits.OrderBy(i => i.FutureDate));
+                if (Futurebenefits.Count == 0)
+                {
+                    return;
+                }
 
                 Futurebenefits[0].BackgroundColorFrame = NavigationBarTextColor;
                 Futurebenefits[0].BorderColorFrame = NavigationBarBackground;
