@@ -1462,7 +1462,7 @@ namespace RALRIVEL.ViewModels
             MessagingCenter.Subscribe<string, string>("BenefitCellAction", "BenefitCellAction", (sender, arg) =>
             {
                 int Index = int.Parse(arg);
-                if (Index < TempMobileRALRIVELBenefit.Count)
+                if (TempMobileRALRIVELBenefit != null && Index < TempMobileRALRIVELBenefit.Count)
                 {
                     var benefit = TempMobileRALRIVELBenefit.ElementAt(Index);
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit = benefit;
@@ -1494,6 +1494,7 @@ namespace RALRIVEL.ViewModels
                     CurrentUserSingleton.Instance.CurrentUser.selectedBenefitDate = benefitDate;
                     {
                         CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate = new DateTime?(benefitDate.FutureDate);
+                        this.CurrentBenefitsDate = CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate;
 
                         if (CurrentUserSingleton.Instance.CurrentUser.NextRetrieveDateTime < DateTime.Now)
                         {
@@ -1804,8 +1805,13 @@ namespace RALRIVEL.ViewModels
                         }
                     }
                     this.TempMobileFMBenefit = tempFM;
+                    CurrentUserSingleton.Instance.CurrentUser.NextRetrieveDateTime = DateTime.Now.AddMinutes(BaseConfiguration.BenefitRefreshMinutes);
                 }
-                CurrentUserSingleton.Instance.CurrentUser.NextRetrieveDateTime = DateTime.Now.AddMinutes(BaseConfiguration.BenefitRefreshMinutes);
+                else
+                {
+                    this.TempMobileRALRIVELBenefit = null;
+                    this.TempMobileFMBenefit = null;
+                }
             }
 
             //RALRIVEL
@@ -1822,7 +1828,7 @@ namespace RALRIVEL.ViewModels
                     {
                         CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate = new DateTime?(new DateTime(int.Parse(first.IssueYear), int.Parse(first.IssueMonth), 1));
                         this.CurrentBenefitsDate = CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate;
-                        this.CurrentMonth = this.CurrentBenefitsDate.Value.ToString("MMMM");
+                        this.CurrentMonth = BaseConfiguration.MonthName[this.CurrentBenefitsDate.Value.Month, BaseConfiguration.LangNum];
                         this.CurrentYear = string.Format("{0}", this.CurrentBenefitsDate.Value.Year);
                     }
                 }
@@ -1933,17 +1939,18 @@ namespace RALRIVEL.ViewModels
                     {
                         CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate = new DateTime?(new DateTime(int.Parse(first.IssueYear), int.Parse(first.IssueMonth), 1));
                         this.CurrentBenefitsDate = CurrentUserSingleton.Instance.CurrentUser.selectedCurrentBenefitDate;
-                        this.CurrentMonth = this.CurrentBenefitsDate.Value.ToString("MMMM");
+                        this.CurrentMonth = BaseConfiguration.MonthName[this.CurrentBenefitsDate.Value.Month, BaseConfiguration.LangNum];
                         this.CurrentYear = string.Format("{0}", this.CurrentBenefitsDate.Value.Year);
                     }
                 }
                 if (this.TempMobileFMBenefit.Count != 0)
                 {
+                    bool noRegularSource = fbm.Equals("");
                     if (fbm.Equals(""))
                     {
                         fbm = this.TempMobileFMBenefit.ElementAt(0).Source;
                     }
-                    if (fbm.Equals(""))
+                    if (noRegularSource)
                     {
                         fbm = this.TempMobileFMBenefit.ElementAt(0).Source;
                         foreach (MobileBenefit x in this.TempMobileFMBenefit)
@@ -2122,7 +2129,7 @@ namespace RALRIVEL.ViewModels
             FutureDate2 = string.Empty;
             object[] responseLobj = await base.ProcessWebServiceRequest(WebServiceRequestType.MYBENEFITSMONTHS);
             MobileBenefitList[] response = (MobileBenefitList[])responseLobj;
-            if (response != null)
+            if (response != null && response.Length > 0)
             { 
                 FutureBenefitMonths = new List<DateTime>();
                 response = response.OrderBy(x => x.FutureDate).ToList().ToArray();
@@ -2214,7 +2221,7 @@ namespace RALRIVEL.ViewModels
                 if (CurrentUserSingleton.Instance.CurrentUser.isFutureDateSelect)
                 {
                     CurrentUserSingleton.Instance.CurrentUser.isFutureDateSelect = false;
-                    if (this.FutureDate1Active)
+                    if (this.FutureDate1Active || Futurebenefits.Count < 2)
                     {
                         Futurebenefits[0].BackgroundColorFrame = NavigationBarTextColor;
                         Futurebenefits[0].BorderColorFrame = NavigationBarBackground;
@@ -2258,7 +2265,7 @@ namespace RALRIVEL.ViewModels
                     IsFutureBenefitMonthsBusy = false;
                 }
             }
-            else if(response == null)
+            else
             {
                 if (this.Items2 != null)
                 {
