@@ -426,7 +426,9 @@ namespace RALRIVEL.ViewModels
             OnPropertyChanged("TextSubmit");
             OnPropertyChanged("TextCancel");
             OnPropertyChanged("TextContinue");
-            OnPropertyChanged("TextSubmitInfoTitle");
+            OnPropertyChanged("TextSubmitInfoTitle1");
+            OnPropertyChanged("TextSubmitInfoTitle2");
+            OnPropertyChanged("TextSubmitInfoTitle3");
             OnPropertyChanged("TextSubmitInstruction1");
             OnPropertyChanged("TextSubmitInstruction2");
             OnPropertyChanged("TextSubmitInstruction3");
@@ -991,7 +993,7 @@ namespace RALRIVEL.ViewModels
             set
             {
                 _isNotScanMode = value;
-                OnPropertyChanged("IsNotScanMode");
+                OnPropertyChanged("IsNotScaneMode");
             }
         }
 
