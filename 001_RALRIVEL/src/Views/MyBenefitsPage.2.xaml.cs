@@ -566,6 +566,7 @@ namespace RALRIVEL.Views
                             if (layoutZ.Children.Count != 0)
                             {
                                 this.BaseLayoutC.Children.Add(order);
+                                this.BaseLayoutC.Children.Add(scrollViewZ);
                             }
                             this.BaseLayoutC.Children.Add(scrollViewB);
 
