@@ -327,6 +327,14 @@ namespace RALRIVEL.Views
         {
             base.OnAppearing();
 
+            MyBenefitsPageViewModel.OnListChanged -= OnListChanged;
+            MyBenefitsPageViewModel.OnListChanged += OnListChanged;
+            if (this.BindingContext != null)
+            {
+                MyBenefitsPageViewModel.OnBenefitListChange -= OnBenefitsListChanged;
+                MyBenefitsPageViewModel.OnBenefitListChange += OnBenefitsListChanged;
+            }
+
             if (BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
@@ -336,6 +344,8 @@ namespace RALRIVEL.Views
 
         protected override void OnDisappearing()
         {
+            MyBenefitsPageViewModel.OnListChanged -= OnListChanged;
+            MyBenefitsPageViewModel.OnBenefitListChange -= OnBenefitsListChanged;
             try
             {
                 base.OnDisappearing();
