@@ -1557,6 +1557,8 @@ namespace Config
                     }
                 }
                 loc = DependencyService.Get<IMyLocation>();
+                loc.locationObtained -= locationObtained;
+                loc.locationObtained += locationObtained;
             }
             catch (Exception e)
             {
@@ -1573,8 +1575,8 @@ namespace Config
                 }
                 if (loc != null)
                 {
-                    loc.locationObtained -= (object sender, ILocationEventArgs e) => { locationObtained(sender, e); };
-                    loc.locationObtained += (object sender, ILocationEventArgs e) => { locationObtained(sender, e); };
+                    loc.locationObtained -= locationObtained;
+                    loc.locationObtained += locationObtained;
                     loc.ObtainMyLocation();
                 }
             }
@@ -1989,7 +1991,7 @@ namespace Config
         public static readonly string[] TextCurrentPassword = { "Current Password", "Contraseña actual" };
         public static readonly string[] Textcurrentpassword = { "Current Password", "contraseña actual" };
         public static readonly string[] TextCalendar = { "Calendar", "Calendar" };
-        public static readonly string[] TextCalendarAccessPermission = { "Your Calendar is used to show RALRIVEL Appointments", "Su ubicación se utiliza para mostrar las clínicas RALRIVEL cercanas y las tiendas RALRIVEL." };
+        public static readonly string[] TextCalendarAccessPermission = { "Your Calendar is used to show RALRIVEL Appointments", "Su calendario se utiliza para mostrar las citas de RALRIVEL" };
         public static readonly string[] TextCameradeniedpermission = { "Your camera is used to scan the barcodes of RALRIVEL food items", "Su cámara se utiliza para escanear los códigos de barras de los alimentos de RALRIVEL" };
         public static readonly string[] TextCameraPermission = { "Camera Permission", "Permiso de cámara" };
         public static readonly string[] TextCameraPermissionDenied = { "Please check and give access to device camera in phone Settings", "Verifique y dé acceso a la cámara del dispositivo en la configuración del teléfono" };
@@ -2038,7 +2040,7 @@ namespace Config
         public static readonly string[] TextDescription = { "Description", "Descripción" };
         public static readonly string[] TextDeviceNotSupportedForFlash = { "Your device does not have a flash", "Tu dispositivo no tiene flash" };
         public static readonly string[] TextDeviceNotSupportedForFrontCamera = { "Your device does not have a front camera", "Tu dispositivo no tiene una cámara frontal" };
-        public static readonly string[] TextDeviceNotSupportedForRearCamera = { "Your device does not have a front camera", "Tu dispositivo no tiene una cámara trasera" };
+        public static readonly string[] TextDeviceNotSupportedForRearCamera = { "Your device does not have a rear camera", "Tu dispositivo no tiene una cámara trasera" };
         public static readonly string[] TextDocumentformatisnotsupported = { "Document format is not supported.", "El formato del documento no es compatible." };
 
         public static readonly string[] TextEducationalmessagesarenotavailable = { "Educational messages are not available", "Los mensajes educativos no están disponibles" };
@@ -2265,7 +2267,7 @@ namespace Config
         public static readonly string[] TextNotVerified = { "Not Verified", "No Verificado" };
         public static readonly string[] TextNotRALRIVELApproved = { "Not RALRIVEL Approved", "No Aprobado por RALRIVEL" };
         public static readonly string[] TextNotificationregistrationfailed = { "Notification registration failed!", "¡Error en el registro de notificación!" };
-        public static readonly string[] TextNotificationsDeniedPermission = { "Notifications are sent to inform you about new benefits and appointments", "Su cámara se utiliza para escanear los códigos de barras de los alimentos de RALRIVEL" };
+        public static readonly string[] TextNotificationsDeniedPermission = { "Notifications are sent to inform you about new benefits and appointments", "Se envían notificaciones para informarle sobre nuevos beneficios y citas" };
         public static readonly string[] TextNotificationspermissionisdenied = { "Notifications permission is denied.", "Se deniega el permiso de notificaciónes." };
         public static readonly string[] TextNutritionEducation = { "Nutrition Education", "Educación nutricional" };
         public static readonly string[] TextNutritionEducationAlertMessage = { "Complete your online nutrition education by", "Complete su educación nutricional en línea de la siguiente manera" };
@@ -2316,10 +2318,10 @@ namespace Config
         public static readonly string[] TextPleaseopenGooglePlaystoreandsearchforgovIN = { "Please open Google Playstore & search for gov.IN.", "Abra Google Playstore & busque gov.IN." };
         public static readonly string[] TextPleasewaitwhilewecheckthatproductcode = { "Please wait while we check that product code", "Por favor espere mientras verificamos el código del producto" };
         public static readonly string[] TextPreferred = { "Preferred", "Preferido" };
-        public static readonly string[] TextPrevious = { "Previous", "Procesada" };
+        public static readonly string[] TextPrevious = { "Previous", "Anterior" };
         public static readonly string[] TextPreviousMonth = { "Previous Month", "Mes Anterior" };
         public static readonly string[] TextPrintFormsInformationisnotavailable = { "Print forms information is not available", "La información de formularios de impresión no está disponible" };
-        public static readonly string[] TextProcessed = { "Processed", "Anterior" };
+        public static readonly string[] TextProcessed = { "Processed", "Procesada" };
         public static readonly string[] TextProfileInformationNotAvailable = { "Profile information not available", "La información del perfil no está disponible" };
         public static readonly string[] TextProviderList = { "Provider list", "Lista de proveedores" };
 
@@ -2437,7 +2439,7 @@ namespace Config
         public static readonly string[] TextUPCIngredients = { "Ingredients", "Ingredientes" };
         public static readonly string[] TextUPCLoginRequired = { "Please log in to see your RALRIVEL benefit balance.", "Inicie sesión para ver el saldo de sus beneficios de RALRIVEL." };
         public static readonly string[] TextUPCNotRALRIVELApproved1 = { "If you think the food should be RALRIVEL approved, you can take a picture of the food item label (back and front) and send it to ", "Si cree que un alimento debe ser aprobado por RALRIVEL, puede tomar una foto de la etiqueta del alimento (por delante y por el reverso) y enviarla a:" };
-        public static string[] TextUPCNotRALRIVELApproved3 = { "If you think this is a RALRIVEL approved Item,"
+        public static string[] TextUPCNotRALRIVELApproved3 = { "If you think this is a RALRIVEL approved Item, "
             + "submit UPC and two photos at the link below:",
             "Si cree que este es un artículo aprobado por RALRIVEL, envíe UPC y dos fotos en el siguiente enlace:" };
         public static string[] TextUPCNotRALRIVELApproved4 = { "Please submit pictures of the front label, the nutrition label, and the UPC code with your request", "Envíe imágenes de la etiqueta frontal, la etiqueta nutricional y el código UPC con su solicitud" };
