@@ -116,10 +116,10 @@ namespace Config
             "Contraseña y contraseña de confirmación no son iguales"
         };
 
-        private static string _passwordAndConfirmPasswordsDidNotMatch = TextPasswordAndConfirmPasswordsDidNotMatch[BaseConfiguration.LangNum];
+        private static string _passwordAndConfirmPasswordsDidNotMatch;
         public static string PasswordAndConfirmPasswordsDidNotMatch
         {
-            get { return TextPasswordAndConfirmPasswordsDidNotMatch[BaseConfiguration.LangNum]; }
+            get { return _passwordAndConfirmPasswordsDidNotMatch ?? TextPasswordAndConfirmPasswordsDidNotMatch[BaseConfiguration.LangNum]; }
             set { _passwordAndConfirmPasswordsDidNotMatch = value; }
         }
 
@@ -131,10 +131,10 @@ namespace Config
             "No clinics available",
             "No hay clínicas disponibles"};
 
-        private static string _noClinicsAvailable = TextNoClinicsAvailable[BaseConfiguration.LangNum];
+        private static string _noClinicsAvailable;
         public static string NoClinicsAvailable
         {
-            get { return TextNoClinicsAvailable[BaseConfiguration.LangNum]; }
+            get { return _noClinicsAvailable ?? TextNoClinicsAvailable[BaseConfiguration.LangNum]; }
             set { _noClinicsAvailable = value; }
         }
 
