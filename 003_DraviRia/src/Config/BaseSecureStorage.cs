@@ -35,7 +35,12 @@ namespace Config
             return null;
         }
 
-        public async void SetValue(string key, string value)
+        public void SetValue(string key, string value)
+        {
+            Task.Run(() => SetValueCoreAsync(key, value)).Wait();
+        }
+
+        private async Task SetValueCoreAsync(string key, string value)
         {
 			if (applicationName == null)
 			{
@@ -95,13 +100,14 @@ namespace Config
 					}
 				}
 				item = accountinfo;
+				await SecureStorageAccountStore.SaveAsync(accountinfo, applicationName);
 			}
 		}
 
 
 		public string GetValue(string key)
         {
-            var task = GetValueAsync(key);
+            var task = Task.Run(() => GetValueAsync(key));
             task.Wait();
             return task.Result;
         }
@@ -120,7 +126,7 @@ namespace Config
 
         public void MigrateAccountStore()
 		{
-			MigrateAccountStoreAsync().Wait();
+			Task.Run(() => MigrateAccountStoreAsync()).Wait();
 		}
 	}
 }
