@@ -25,6 +25,8 @@ namespace DraviRia.ViewModels
 			Title = BaseConfiguration.TextAddCard[BaseConfiguration.LangNum];
 
 
+			MessagingCenter.Unsubscribe<string, string>("Refresh", "AddAccountPage");
+			MessagingCenter.Unsubscribe<string, string>("Refresh", "AddAccountPageCleanup");
 			MessagingCenter.Subscribe<string, string>("Refresh", "AddAccountPage", (sender, arg) =>
 			{
 				refresh();
