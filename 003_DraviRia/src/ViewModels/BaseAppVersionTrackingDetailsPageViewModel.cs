@@ -439,7 +439,7 @@ namespace DraviRia.ViewModels
                                   new ObservableCollection<MobileReleaseNoteGroupDetails>(
                                       releaseNote.GroupDetails.ToList());
                             releaseNote.Details = new ObservableCollection<MobileReleaseNoteGroupDetails>(releaseNote.GroupDetails.ToList());
-                            VersionInfo = result[0]?.GroupList[0]?.GroupDetails[0]?.DetailsDescription?.ToString();
+                            VersionInfo = result[0]?.GroupList[0]?.GroupDetails?.FirstOrDefault()?.DetailsDescription?.ToString();
                         }
                         // Writing the resolved values onto the note itself gives each carousel
                         // page its own title and image, since the view model properties are
@@ -459,13 +459,13 @@ namespace DraviRia.ViewModels
 
         /// <summary>
         /// With three notes, Continue moves the position 0 to 1 to 2, and the next press navigates
-        /// to onboarding permissions. _releaseNote is read here, so this relies on a completed
-        /// fetch that set ReleaseNote.
+        /// to onboarding permissions. When no fetch has set ReleaseNote, the press also navigates
+        /// to onboarding permissions.
         /// </summary>
         void ChangeCarouselViewPosition()
         {
             
-            if (CarouselViewPosition < _releaseNote.Count-1)
+            if (_releaseNote != null && CarouselViewPosition < _releaseNote.Count-1)
                 CarouselViewPosition++;
             else
                 WCCPush(NavigationType.ONBOARDINGPERMISSIONNAVIGATION);
