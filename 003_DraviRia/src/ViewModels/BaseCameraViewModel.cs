@@ -109,6 +109,7 @@ namespace DraviRia.ViewModels
 
                 byte[] bytes = new byte[fx.Length];
                 fx.Read(bytes, 0, Convert.ToInt32(fx.Length));
+                fx.Dispose();
                 String base64String = Convert.ToBase64String(bytes);
 
                 Config.BaseConfiguration.UploadDocumentsFileType = GetFileExtension(base64String);
@@ -153,6 +154,8 @@ namespace DraviRia.ViewModels
 
                 byte[] bytes = new byte[fx.Length];
                 fx.Read(bytes, 0, Convert.ToInt32(fx.Length));
+                fx.Dispose();
+                file.Dispose();
                 String base64String = Convert.ToBase64String(bytes);
 
                 Config.BaseConfiguration.UploadDocumentsFileType = GetFileExtension(base64String);
@@ -217,12 +220,12 @@ namespace DraviRia.ViewModels
 
                 CameraOptions.MaxPixelDimension = 400;
                 MediaFile selectImage = await MediaPicker.SelectPhotoAsync(CameraOptions);
-                this.ImageSource = ImageSource.FromStream(() => selectImage.Source);
                 if (selectImage == null)
                 {
                     Config.BaseConfiguration.IsCancel = true;
                     return false;
                 }
+                this.ImageSource = ImageSource.FromStream(() => selectImage.Source);
 
                 String base64String = System.Convert.ToBase64String(File.ReadAllBytes(selectImage.Path));
                 Config.BaseConfiguration.UploadDocumentsFileType = GetFileExtension(base64String);
