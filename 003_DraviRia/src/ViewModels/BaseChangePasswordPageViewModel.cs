@@ -234,7 +234,7 @@ namespace DraviRia.ViewModels
             Regex regexItem = new Regex("[0-9]+");
             Regex regexItem1 = new Regex("[A-Z]+");
             Regex regexItem2 = new Regex("[a-z]+");
-            Regex regexItem3 = new Regex(".{8,20}");
+            Regex regexItem3 = new Regex("^.{8,20}$");
             if (!regexItem.IsMatch(Password) || !regexItem1.IsMatch(Password) || !regexItem2.IsMatch(Password) || !regexItem3.IsMatch(Password))
             {
                 ShowValidationError(BaseConfiguration.TextPlease[(int)BaseConfiguration.LangNum] + " " + BaseConfiguration.Textenter[BaseConfiguration.LangNum] + " " + iConfiguration.GetTextvalidnewpassword()[BaseConfiguration.LangNum] + ".\n" + BaseConfiguration.TextYourpasswordmusthave[BaseConfiguration.LangNum]);
