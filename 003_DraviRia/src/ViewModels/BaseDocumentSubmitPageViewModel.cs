@@ -53,6 +53,7 @@ namespace DraviRia.ViewModels {
                     if (value.Length > 100) {
                         _textdescription = value.Substring(0, 100);
                         CharactersRemaining = $"{BaseConfiguration.TextCharactersRemaining[BaseConfiguration.LangNum]} : {100 - _textdescription.Length}";
+                        this.PropertyChanged(this, new PropertyChangedEventArgs("TextDescription"));
                         return;
                     }
                     else {
