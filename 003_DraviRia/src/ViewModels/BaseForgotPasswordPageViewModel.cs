@@ -394,7 +394,7 @@ namespace DraviRia.ViewModels
             var digitregex = new Regex("[0-9]+");
             var lowerregex = new Regex("[A-Z]+");
             var upperregex = new Regex("[a-z]+");
-            var minCharacters = new Regex(".{8,20}");
+            var minCharacters = new Regex("^.{8,20}$");
 
             if (!digitregex.IsMatch(Password) || !lowerregex.IsMatch(Password) || !upperregex.IsMatch(Password)
                 || !minCharacters.IsMatch(Password))
