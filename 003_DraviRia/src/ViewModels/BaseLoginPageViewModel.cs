@@ -133,7 +133,7 @@ namespace DraviRia.ViewModels
             set
             {
                 _enableLoginUPCScan = value;
-                OnPropertyChanged("EnableLoginUPCScan");
+                OnPropertyChanged("IsEnableLoginUPCScan");
             }
         }
 
@@ -580,6 +580,10 @@ namespace DraviRia.ViewModels
                     paramsK: requestParams,
                     requestType: "Login",
                     AllowMultipleSameUserSessions: false, isSocialLogin: false);
+                if (responseUser == null)
+                {
+                    return;
+                }
                 CurrentUser = new Core.MobileUser();
                 CurrentUser = responseUser;
                 CurrentUser.isRefresh = true;
@@ -695,7 +699,7 @@ namespace DraviRia.ViewModels
                 requestParams.Add("LoginType", fbUser.UserLoginType.Value.ToString());
                 requestParams.Add("LoginPassword", passwordEncoded);
                 requestParams.Add("LoginID", fbUser.UserID);
-                requestParams.Add("LoginEmail", fbUser.UserName.ToLower());
+                requestParams.Add("LoginEmail", fbUser.UserName == null ? "" : fbUser.UserName.ToLower());
                 requestParams.Add("Version", string.Format("{0}.{1}", config.AppVersion.ToString(), config.CurrentAppBuildNumber.ToString()));
                 requestParams.Add("DeviceType", Device.RuntimePlatform == "iOS" ? Enums.DeviceType.IOS.Value.ToString() : Enums.DeviceType.ANDROID.Value.ToString());
                 requestParams.Add("PushToken", Config.BaseConfiguration.PushToken == null ? "" : Config.BaseConfiguration.PushToken);
@@ -709,6 +713,9 @@ namespace DraviRia.ViewModels
                                 paramsK: requestParams, requestType: "Login", AllowMultipleSameUserSessions: false, isSocialLogin: false);
                 if (responseUser == null)
                 {
+                    IsSocialLoginBusy = false;
+                    SocialSignIn = "";
+                    IsSocialSignInProcess = false;
                     return;
                 }
                 CurrentUser = responseUser;
@@ -1197,13 +1204,13 @@ namespace DraviRia.ViewModels
                 Xamarin.Forms.Application.Current.Properties["AnalyticsCrashReportStatus"] = NewAnalyticsCrashReportStatus ? "1" : "0";
 
                 await Xamarin.Forms.Application.Current.SavePropertiesAsync();
-            }
 
-            _iAnalyticsReport.AnalyticsReportStatus = NewAnalyticsReportStatus;
-            _iAnalyticsReport.AnalyticsScreenReportStatus = NewAnalyticsScreenReportStatus;
-            _iAnalyticsReport.AnalyticsMethodReportStatus = NewAnalyticsMethodReportStatus;
-            _iAnalyticsReport.AnalyticsServicesReportStatus = NewAnalyticsServicesReportStatus;
-            _iAnalyticsReport.AnalyticsCrashReportStatus = NewAnalyticsCrashReportStatus;
+                _iAnalyticsReport.AnalyticsReportStatus = NewAnalyticsReportStatus;
+                _iAnalyticsReport.AnalyticsScreenReportStatus = NewAnalyticsScreenReportStatus;
+                _iAnalyticsReport.AnalyticsMethodReportStatus = NewAnalyticsMethodReportStatus;
+                _iAnalyticsReport.AnalyticsServicesReportStatus = NewAnalyticsServicesReportStatus;
+                _iAnalyticsReport.AnalyticsCrashReportStatus = NewAnalyticsCrashReportStatus;
+            }
         }
 
         public override async void GetBenefitURL()
