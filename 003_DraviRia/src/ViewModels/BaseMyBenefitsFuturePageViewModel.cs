@@ -450,7 +450,7 @@ namespace DraviRia.ViewModels
             set
             {
                 _currentBenefitsDate = value;
-                OnPropertyChanged("CurrentBenefitsate");
+                OnPropertyChanged("CurrentBenefitsDate");
                 GetMonthBenefits();
             }
         }
@@ -647,6 +647,7 @@ namespace DraviRia.ViewModels
             Core.MobileBenefit[] response = null;
             response = (Core.MobileBenefit[])await ProcessWebServiceRequest(CurrentBenefitsDate.HasValue ? Enums.WebServiceRequestType.MYBENEFITSBYMONTH : Enums.WebServiceRequestType.MYBENEFITSBYMONTH);
             List<Core.MobileBenefit> tempMobileBenefit = new List<Core.MobileBenefit>();
+            TempMobileBenefit = tempMobileBenefit;
             if (response != null )
             {
                 responseList = response.OfType<Core.MobileBenefit>().ToList();
@@ -677,6 +678,7 @@ namespace DraviRia.ViewModels
             Core.MobileBenefit[] response = null;
             response = (Core.MobileBenefit[])await ProcessWebServiceRequest(CurrentBenefitsDate.HasValue ? Enums.WebServiceRequestType.MYBENEFITSBYMONTH : Enums.WebServiceRequestType.MYBENEFITSBYMONTH);
             List<Core.MobileBenefit> tempMobileBenefit = new List<Core.MobileBenefit>();
+            TempMobileBenefit = tempMobileBenefit;
             if (response != null)
             {
                 responseList = response.OfType<Core.MobileBenefit>().ToList();
@@ -910,6 +912,7 @@ namespace DraviRia.ViewModels
                 Futurebenefits = new ObservableCollection<Core.MobileBenefitList>(futureBenefitList);
                 Constant.BenefitsMonthsList = futureBenefitList;
                 Futurebenefits = new ObservableCollection<Core.MobileBenefitList>(Futurebenefits.OrderBy(i => i.FutureDate));
+                if (Futurebenefits.Count == 0) return;
                 Futurebenefits[0].BackgroundColorFrame = NavigationBarTextColor;
                 Futurebenefits[0].BorderColorFrame = NavigationBarBackground;
                 CurrentBenefitsDate = Futurebenefits[0].FutureDate;
