@@ -430,7 +430,7 @@ namespace DraviRia.ViewModels
             MessagingCenter.Subscribe<string, string>("BenefitCellAction", "BenefitCellAction", (sender, arg) =>
             {
                 int passedArg = Int32.Parse(arg);
-                if (passedArg < TempMobileBenefit.Count)
+                if (TempMobileBenefit != null && passedArg < TempMobileBenefit.Count)
                 {
                     var item = TempMobileBenefit.ElementAt(passedArg);
                     CurrentUserSingleton.Instance.CurrentUser.selectedMobileBenefit = item;
@@ -915,7 +915,7 @@ namespace DraviRia.ViewModels
             FutureDate2 = string.Empty;
             var responsedet = await ProcessWebServiceRequest(WebServiceRequestType.MYBENEFITSMONTHS);
             var response = (MobileBenefitList[])responsedet;
-            if (response != null)
+            if (response != null && response.Length > 0)
             {
                 FutureBenefitMonths = new List<DateTime>();
                 response = response.OrderBy(x => x.FutureDate).ToList().ToArray();
@@ -997,7 +997,7 @@ namespace DraviRia.ViewModels
                 if (CurrentUserSingleton.Instance.CurrentUser.isFutureDateSelect == true)
                 {
                     CurrentUserSingleton.Instance.CurrentUser.isFutureDateSelect = false;
-                    if (FutureDate1Active == true)
+                    if (FutureDate1Active == true || Futurebenefits.Count < 2)
                     {
                         Futurebenefits[0].BackgroundColorFrame = NavigationBarTextColor;
                         Futurebenefits[0].BorderColorFrame = NavigationBarBackground;
@@ -1044,7 +1044,7 @@ namespace DraviRia.ViewModels
                     IsFutureBenefitMonthsBusy = false;
                 }
             }
-            else if (response == null)
+            else
             {
                 if (Items2 != null)
                 {
@@ -1104,7 +1104,7 @@ namespace DraviRia.ViewModels
             if (nextBene.Count != 0)     //[U] actual response
             {
                 var benelist = BenefitsFactory.BenefitsFactoryManager(nextBene.ToArray());
-                if (CurrentfutureDate.Equals(nextBene[0].IssueMonth))
+                if (string.Equals(CurrentfutureDate, nextBene[0].IssueMonth))
                 {
                     FutureDate1Active = true;
                 }
