@@ -159,7 +159,7 @@ namespace DraviRia.ViewModels
 
         private void RequestApplicationPermissions()
         {
-            if (!Preferences.ContainsKey("PERMISSIONS_REQUESTED"))
+            if (!Preferences.ContainsKey("PERMISSIONS_REQUESTED") || _permissionList == null)
             {
                 Preferences.Set("PERMISSIONS_REQUESTED", true);
 
