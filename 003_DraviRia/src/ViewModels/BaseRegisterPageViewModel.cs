@@ -492,10 +492,10 @@ namespace DraviRia.ViewModels
                 IsFacebookSignup = true;
                 UserID = CurrentUserSingleton.CurrentLoginUserID; 
                 UserName = CurrentUserSingleton.CurrentLoginUserEmail;
-                showEmail = CurrentUserSingleton.CurrentLoginUserEmail.All(char.IsDigit) ? false : true;
-                DynamicRowNumberEBT = "1";
-                DynamicRowNumberDOB = "2";
-                DynamicRowNumberZip = "3";
+                ShowEmail = CurrentUserSingleton.CurrentLoginUserEmail.All(char.IsDigit) ? false : true;
+                DynamicRowNumberEBT = ShowEmail ? "1" : "0";
+                DynamicRowNumberDOB = ShowEmail ? "2" : "1";
+                DynamicRowNumberZip = ShowEmail ? "3" : "2";
             }
             CurrentUserLogin = CurrentUserSingleton.CurrentLoginType;
             EBTCardNumber = "";
@@ -554,7 +554,7 @@ namespace DraviRia.ViewModels
                 Regex digitregex = new Regex("[0-9]+");
                 Regex authorUpperregex = new Regex("[A-Z]+");
                 Regex authorSmallregex = new Regex("[a-z]+");
-                Regex passwordlengthregex = new Regex(".{8,20}");
+                Regex passwordlengthregex = new Regex("^.{8,20}$");
 
                 if (!(digitregex.IsMatch(Password) && authorUpperregex.IsMatch(Password) && authorSmallregex.IsMatch(Password) && passwordlengthregex.IsMatch(Password)))
                 {
