@@ -408,7 +408,8 @@ namespace DraviRia.ViewModels
                     if (value.Length > 100)
                     {
                         _textdescription = (value.Substring(0, 100));
-                        CharactersRemaining = string.Format("{0} : {1}", Config.BaseConfiguration.TextCharactersRemaining[Config.BaseConfiguration.LangNum], (100 - value.Length));
+                        CharactersRemaining = string.Format("{0} : {1}", Config.BaseConfiguration.TextCharactersRemaining[Config.BaseConfiguration.LangNum], 0);
+                        OnPropertyChanged(nameof(TextDescription));
                         return;
                     }
                     _textdescription = value;
@@ -645,7 +646,7 @@ namespace DraviRia.ViewModels
                     return "mp4";
                 case "0M8R4":
                     return "doc";
-                case "UEsDB":
+                case "UESDB":
                     return "docx";
                 case "JVBER":
                     return "pdf";
@@ -682,9 +683,19 @@ namespace DraviRia.ViewModels
                     if (extension == ".jpg" || extension == ".png" || extension == ".jpeg")
                     {
                         Stream stream = fileData.GetStream();
-                        byte[] b1 = new byte[stream.Length];
+                        byte[] b1;
+                        try
+                        {
+                            b1 = new byte[stream.Length];
 
-                        stream.Read(b1, 0, Convert.ToInt32(stream.Length));
+                            int offset = 0, read;
+                            while (offset < b1.Length && (read = stream.Read(b1, offset, b1.Length - offset)) > 0)
+                                offset += read;
+                        }
+                        finally
+                        {
+                            stream.Dispose();
+                        }
                         string data = ((System.Convert.ToBase64String(b1)));
 
                         if (!string.IsNullOrEmpty(data))
@@ -705,12 +716,14 @@ namespace DraviRia.ViewModels
 
                         if (size > BaseConfiguration.MaxAllowedXMB)
                         {
+                            stream.Dispose();
                             await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(Config.BaseConfiguration.TextFailed[Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextMaxDocumentFileSizeXMB[Config.BaseConfiguration.LangNum], Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
                             return false;
                         }
                         else
                         {
                             Config.BaseConfiguration.UploadDocumentsBase64 = ConvertBase64(stream);
+                            stream.Dispose();
                             Config.BaseConfiguration.UploadDocumentsFileName = fileName;
                             Config.BaseConfiguration.UploadDocumentsFileType = extension == ".doc" ? "DOC" : extension == ".docx" ? "DOCX" : "PDF";
                             Config.BaseConfiguration.UploadDocumentsFileSize = formatSize + "(" + Config.BaseConfiguration.TextMaxAllowedXMB[Config.BaseConfiguration.LangNum] + ")";
@@ -781,7 +794,7 @@ namespace DraviRia.ViewModels
 
         public async Task<bool> StoreGalleryImage()
         {
-            if (BaseConfiguration.IsCancel == true)
+            if (BaseConfiguration.IsCancel == true && Base64String != null)
             {
                 var img = Base64String;
                 byte[] data = System.Convert.FromBase64String(img);
