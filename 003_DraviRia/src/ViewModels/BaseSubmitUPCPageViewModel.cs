@@ -143,7 +143,8 @@ namespace DraviRia.ViewModels
                     if (value.Length > 100)
                     {
                         _textdescription = value.Substring(0, 100);
-                        CharactersRemaining = string.Format("{0} : {1}", BaseConfiguration.TextCharactersRemaining[BaseConfiguration.LangNum], 100 - value.Length);
+                        CharactersRemaining = string.Format("{0} : {1}", BaseConfiguration.TextCharactersRemaining[BaseConfiguration.LangNum], 100 - _textdescription.Length);
+                        OnPropertyChanged("TextDescription");
                         return;
                     }
                     _textdescription = value;
@@ -302,8 +303,8 @@ namespace DraviRia.ViewModels
             if (myDevice != null)
             {
                 myDevice.cameraSettingsObtained += CameraSettings;
+                myDevice.ObtainCameraSettings();
             }
-            myDevice.ObtainCameraSettings();
             IsPhotoTaken = false;
             MessagingCenter.Subscribe<string, string>("Refresh", "SubmitUPCPage", (sender, arg) =>
             {
