@@ -36,7 +36,7 @@ namespace RALRIVEL.Tests
             OpenResourceLinks();
             Phone.Tap(Phone800);
             Phone.Tap("ralrivel@stateagency.example");
-            Assert.Equal(new[] { "tel:18005550100", "mailto:help@stateagency.example" }, Phone.Opened);
+            Assert.Equal(new[] { "tel:18005550100", "mailto:ralrivel@stateagency.example" }, Phone.Opened);
         }
 
         [Fact]

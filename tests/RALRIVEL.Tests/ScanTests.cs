@@ -95,7 +95,7 @@ namespace RALRIVEL.Tests
             Assert.DoesNotContain("Food Balance", screen);
 
             Phone.Tap("ralrivel@stateagency.example");
-            Assert.Contains("mailto:vendors@agency.example", Phone.Opened);
+            Assert.Contains("mailto:ralrivel@stateagency.example", Phone.Opened);
         }
 
         [Fact]

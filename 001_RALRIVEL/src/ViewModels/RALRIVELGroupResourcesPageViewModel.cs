@@ -227,7 +227,7 @@ namespace RALRIVEL.ViewModels
         }
         protected void SendMailToVendor()
         {
-            string toSendmail = "help@stateagency.example";
+            string toSendmail = StateVendorMail;
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:

@@ -563,13 +563,13 @@ namespace RALRIVEL.ViewModels
         }
         
         /// <summary>
-        /// Opens a mailto: URI for a fixed address. iOS uses the Xamarin.Essentials launcher
+        /// Opens a mailto: URI for the vendor address shown on screen. iOS uses the Xamarin.Essentials launcher
         /// without awaiting it, Android uses Device.OpenUri, and on any other platform the switch
         /// matches nothing and nothing happens.
         /// </summary>
         private void SendMailToVendor()
         {
-            string sendmail = "vendors@agency.example";
+            string sendmail = StateVendorMail;
             switch (Device.RuntimePlatform)
             {
                 case Device.iOS:

@@ -146,7 +146,7 @@ namespace DraviRia.ViewModels
 			set
 			{
 				_isNotScanMode = value;
-				OnPropertyChanged("IsNotScanMode");
+				OnPropertyChanged("IsNotScaneMode");
 			}
 		}
 
@@ -756,7 +756,7 @@ namespace DraviRia.ViewModels
 
         private void SendMailToVendor()
         {
-            string vendorMail = "vendormail@stateagency.example";
+            string vendorMail = StateVendorMail;
 
             switch (Xamarin.Forms.Device.RuntimePlatform)
             {
