@@ -354,8 +354,8 @@ namespace DraviRia.ViewModels
 
         /// <summary>
         /// Marks the camera as the source, then checks camera permission per platform. On iOS a
-        /// picture is taken through BaseCameraViewModel only when permission was already granted at
-        /// the check, and a fresh request does not take one in the same call. On Android the
+        /// picture is taken through BaseCameraViewModel when permission was granted at the check or
+        /// by a fresh request in the same call. On Android the
         /// picture comes from the CameraPage modal, and DelayMenuHide runs from its result handler.
         /// </summary>
         private async void ImageFromCameraOptions()
@@ -379,17 +379,21 @@ namespace DraviRia.ViewModels
                             , Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
                         return;
                     }
-                    // Reached for any other status that is not Granted; the returned status is not
-                    // read again on the iOS path.
+                    // Reached for any other status that is not Granted; the returned status is
+                    // checked below.
                     status = await Permissions.RequestAsync<Permissions.Camera>();
                 }
-                else
+                if (status == PermissionStatus.Granted)
                 {
                     BaseCameraViewModel camera = new BaseCameraViewModel();
                     await camera.TakePicture();
                 }
-                // Runs whether or not a picture was taken above, so
-                // Config.BaseConfiguration.IsCancel alone decides whether the submission page is
+                else
+                {
+                    return;
+                }
+                // Runs only after a picture was attempted above, and
+                // Config.BaseConfiguration.IsCancel decides whether the submission page is
                 // pushed.
                 if (!Config.BaseConfiguration.IsCancel)
                 {
@@ -491,7 +495,7 @@ namespace DraviRia.ViewModels
                     return "mp4";
                 case "0M8R4":
                     return "doc";
-                case "UEsDB":
+                case "UESDB":
                     return "docx";
                 case "JVBER":
                     // When config.DisablePDFUpload is set, a PDF is treated like an unknown prefix
@@ -560,7 +564,8 @@ namespace DraviRia.ViewModels
                         // The buffer is sized from stream.Length, so the stream must report its
                         // length.
                         byte[] bytes = new byte[stream.Length];
-                        stream.Read(bytes, 0, System.Convert.ToInt32(stream.Length));
+                        ReadAll(stream, bytes);
+                        stream.Dispose();
                         string base64 = System.Convert.ToBase64String(bytes);
                         if (!string.IsNullOrEmpty(base64))
                         {
@@ -575,7 +580,7 @@ namespace DraviRia.ViewModels
                         {
                             Stream stream = await result.OpenReadAsync();
                             byte[] bytes = new byte[stream.Length];
-                            stream.Read(bytes, 0, System.Convert.ToInt32(stream.Length));
+                            ReadAll(stream, bytes);
                             string base64 = System.Convert.ToBase64String(bytes);
                             if (!string.IsNullOrEmpty(base64))
                             {
@@ -589,6 +594,7 @@ namespace DraviRia.ViewModels
                             // gives the size alert and false.
                             long filesize = stream.Length;
                             string sizeofFile = FileSizeFormatter.FormatSize(stream.Length);
+                            stream.Dispose();
                             if (filesize == 0 || String.IsNullOrEmpty(filesize.ToString()))
                             {
                                 await Application.Current.MainPage.DisplayAlert(Config.BaseConfiguration.TextFailed[Config.BaseConfiguration.LangNum],
@@ -651,7 +657,8 @@ namespace DraviRia.ViewModels
                         {
                             Stream stream = fileData.GetStream();
                             byte[] bytes = new byte[stream.Length];
-                            stream.Read(bytes, 0, System.Convert.ToInt32(stream.Length));
+                            ReadAll(stream, bytes);
+                            stream.Dispose();
                             string base64 = System.Convert.ToBase64String(bytes);
                             if (!string.IsNullOrEmpty(base64))
                             {
@@ -669,6 +676,7 @@ namespace DraviRia.ViewModels
                             // MaxAllowedXMB is still accepted.
                             if (filesize > Config.BaseConfiguration.MaxAllowedXMB)
                             {
+                                stream.Dispose();
                                 await Application.Current.MainPage.DisplayAlert(Config.BaseConfiguration.TextFailed[Config.BaseConfiguration.LangNum],
                                     Config.BaseConfiguration.TextMaxDocumentFileSizeXMB[Config.BaseConfiguration.LangNum],
                                     Config.BaseConfiguration.TextOK[Config.BaseConfiguration.LangNum]);
@@ -677,6 +685,7 @@ namespace DraviRia.ViewModels
                             else
                             {
                                 Config.BaseConfiguration.UploadDocumentsBase64 = this.ConvertBase64(stream);
+                                stream.Dispose();
                                 Config.BaseConfiguration.UploadDocumentsFileName = filename;
                                 Config.BaseConfiguration.UploadDocumentsFileType = FileExtension == ".doc" ? "DOC" : FileExtension == ".docx" ? "DOCX" : "PDF";
                                 Config.BaseConfiguration.UploadDocumentsFileSize = sizeofFile + "(" + Config.BaseConfiguration.TextMaxAllowedXMB[Config.BaseConfiguration.LangNum] + ")";
@@ -716,6 +725,20 @@ namespace DraviRia.ViewModels
             string base64 = System.Convert.ToBase64String(bytes);
 
             return base64;
+        }
+
+        private static void ReadAll(Stream stream, byte[] bytes)
+        {
+            int offset = 0;
+            while (offset < bytes.Length)
+            {
+                int count = stream.Read(bytes, offset, bytes.Length - offset);
+                if (count == 0)
+                {
+                    break;
+                }
+                offset += count;
+            }
         }
 
 
