@@ -149,7 +149,7 @@ namespace DraviRia.ViewModels
 
         private void cleanup()
         {
-            ContentURL = Config.BaseConfiguration.Content_Base + BaseConfiguration.LangCodeList[BaseConfiguration.LangNum] + "/content_00.html?image=loading.png";
+            ContentURL = (Device.RuntimePlatform == "iOS" ? "file://" : "") + Config.BaseConfiguration.Content_Base + BaseConfiguration.LangCodeList[BaseConfiguration.LangNum] + "/content_00.html?image=loading.png";
         }
 
         public BaseMyBenefitsAPLBrandPageViewModel()
