@@ -26,6 +26,8 @@ namespace DraviRia.Views
 
 		private bool _currentlocation;
 
+		private Position _currentPosition;
+
 		private CancellationTokenSource throttleCts = new CancellationTokenSource();
 
 		/// <summary>
@@ -112,12 +114,13 @@ namespace DraviRia.Views
 				return;
 			}
 
-			if (int.Parse(this.CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation)
+			if (int.Parse(this.CurrentDistance) == int.Parse(distanceRange) && CurrentLocation == isUserLocation && this._currentPosition == currentLocation)
 			{
 				return;
 			}
 
 			this.CurrentDistance = distanceRange;
+			this._currentPosition = currentLocation;
 
 			var accessibilityDelay = 0;
 			try
@@ -216,9 +219,26 @@ namespace DraviRia.Views
 			return ViewModel.OnBackButtonPressed();
 		}
 
+		protected override void OnDisappearing()
+		{
+			base.OnDisappearing();
+			BaseClinicsPageViewModel.OnListChange -= OnMasterTextChanged;
+			BaseClinicsPageViewModel.OnCurrentLocationChange -= OnMasterCurrentLocationChanged;
+			BaseClinicsPageViewModel.OnSliderValueChange -= OnSliderValueChanged;
+		}
+
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
+			if (this.BindingContext != null)
+			{
+				BaseClinicsPageViewModel.OnListChange -= OnMasterTextChanged;
+				BaseClinicsPageViewModel.OnListChange += OnMasterTextChanged;
+				BaseClinicsPageViewModel.OnCurrentLocationChange -= OnMasterCurrentLocationChanged;
+				BaseClinicsPageViewModel.OnCurrentLocationChange += OnMasterCurrentLocationChanged;
+				BaseClinicsPageViewModel.OnSliderValueChange -= OnSliderValueChanged;
+				BaseClinicsPageViewModel.OnSliderValueChange += OnSliderValueChanged;
+			}
 			if (BaseConfiguration.EnableHeaderOffset)
 			{
 				NavigationPage.SetHasNavigationBar(this, false);
