@@ -108,15 +108,9 @@ namespace DraviRia.Views
             zxing.IsScanning = true;
             zxing.IsAnalyzing = false;
             _image3.Source = string.Format("presstoscan{0}.png", Config.BaseConfiguration.LangNum == 1 ? "_es" : "");
-            zxing.OnScanResult += (result) => OnScanResult(result);
-            BindingContextChanged += (sender, e) =>
-            {
-                BaseCustomUPCOverlayPage_BindingContextChanged();
-            };
-            overlay.FlashButtonClicked += (sender, e) =>
-            {
-                Overlay_FlashButtonClicked();
-            };
+            zxing.OnScanResult += OnScanResult;
+            BindingContextChanged += BaseCustomUPCOverlayPage_BindingContextChanged;
+            overlay.FlashButtonClicked += Overlay_FlashButtonClicked;
         }
 
         private void SetupScanner()
@@ -329,6 +323,16 @@ namespace DraviRia.Views
             zxing.IsTorchOn = !zxing.IsTorchOn;
         }
 
+        private void Overlay_FlashButtonClicked(object sender, EventArgs e)
+        {
+            Overlay_FlashButtonClicked();
+        }
+
+        private void BaseCustomUPCOverlayPage_BindingContextChanged(object sender, EventArgs e)
+        {
+            BaseCustomUPCOverlayPage_BindingContextChanged();
+        }
+
         private void BaseCustomUPCOverlayPage_BindingContextChanged()
         {
             if (BindingContext != null && ViewModel != null)
@@ -400,15 +404,9 @@ namespace DraviRia.Views
             zxing.IsScanning = false;
             zxing.IsAnalyzing = false;
             _image3.Source = string.Format("presstoscan{0}.png", Config.BaseConfiguration.LangNum == 1 ? "_es" : "");
-            zxing.OnScanResult -= (result) => OnScanResult(result);
-            BindingContextChanged -= (sender, e) =>
-            {
-                BaseCustomUPCOverlayPage_BindingContextChanged();
-            };
-            overlay.FlashButtonClicked -= (sender, e) =>
-            {
-                Overlay_FlashButtonClicked();
-            };
+            zxing.OnScanResult -= OnScanResult;
+            BindingContextChanged -= BaseCustomUPCOverlayPage_BindingContextChanged;
+            overlay.FlashButtonClicked -= Overlay_FlashButtonClicked;
             canceltapGestureRecognizer.Tapped -= CancelTapGestureRecognizer_Tapped;
             scantapGestureRecognizer.Tapped -= ScanTapGestureRecognizer_Tapped;
             helptapGestureRecognizer.Tapped -= HelpTapGestureRecognizer_Tapped;
