@@ -94,6 +94,14 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            BaseHomePageViewModel.OnNotificationChange -= OnNotificationChange;
+            BaseHomePageViewModel.OnNotificationChange += OnNotificationChange;
+        }
+
+        protected override void OnDisappearing()
+        {
+            BaseHomePageViewModel.OnNotificationChange -= OnNotificationChange;
+            base.OnDisappearing();
         }
 
 		public BaseHomePageViewModel ViewModel => BindingContext as BaseHomePageViewModel;
