@@ -57,6 +57,7 @@ namespace DraviRia.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            BaseMyBenefitsFuturePageViewModel.OnListChanged -= OnListChanged;
         }
 
         public MobileBenefit ItemSelected
@@ -188,7 +189,7 @@ namespace DraviRia.Views
 
         private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
         {
-            var resetBenfits = new List<MobileBenefitList>();
+            var resetBenfits = ViewModel.Futurebenefits;
 
             foreach (var t in resetBenfits)
             {
@@ -204,6 +205,8 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            BaseMyBenefitsFuturePageViewModel.OnListChanged -= OnListChanged;
+            BaseMyBenefitsFuturePageViewModel.OnListChanged += OnListChanged;
             if (Config.BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
