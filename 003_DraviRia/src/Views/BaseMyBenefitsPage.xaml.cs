@@ -197,7 +197,8 @@ namespace DraviRia.Views
 
         protected override void OnDisappearing()
         {
-            base.OnDisappearing();
+            BaseMyBenefitsPageViewModel.OnListChanged -= OnListChanged;
+            BaseMyBenefitsPageViewModel.OnBenefitListChange -= OnLessonsListChanged;
             try
             {
                 base.OnDisappearing();
@@ -484,6 +485,9 @@ namespace DraviRia.Views
                 });
             }
 
+            if (scrollView != null)
+                BaseLayout.Children.Remove(scrollView);
+
             scrollView = new ScrollView
             {
                 VerticalOptions = LayoutOptions.StartAndExpand,
@@ -524,6 +528,14 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+
+            BaseMyBenefitsPageViewModel.OnListChanged -= OnListChanged;
+            BaseMyBenefitsPageViewModel.OnListChanged += OnListChanged;
+            if (BindingContext != null)
+            {
+                BaseMyBenefitsPageViewModel.OnBenefitListChange -= OnLessonsListChanged;
+                BaseMyBenefitsPageViewModel.OnBenefitListChange += OnLessonsListChanged;
+            }
 
             if (BaseConfiguration.EnableHeaderOffset)
                 NavigationPage.SetHasNavigationBar(this, false);
