@@ -88,6 +88,13 @@ namespace DraviRia.Views
         {
             base.OnAppearing();
 
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetLanguageSelection -= OnSetLanguageSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetShowAzureSelection -= OnSetShowAzureSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetEnvironmentSelection -= OnSetEnvironmentSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetLanguageSelection += OnSetLanguageSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetShowAzureSelection += OnSetShowAzureSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetEnvironmentSelection += OnSetEnvironmentSelection;
+
             if (ViewModel != null)
             {
                 if (environment.SelectedIndex == -1)
@@ -118,6 +125,10 @@ namespace DraviRia.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetLanguageSelection -= OnSetLanguageSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetShowAzureSelection -= OnSetShowAzureSelection;
+            DraviRia.ViewModels.BaseSettingsPageViewModel.OnSetEnvironmentSelection -= OnSetEnvironmentSelection;
 
             Console.WriteLine(ViewModel.SelectedLoginIndex);
 
