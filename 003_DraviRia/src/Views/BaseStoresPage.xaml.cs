@@ -243,12 +243,29 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (BindingContext != null)
+            {
+                BaseStoresPageViewModel.OnListChange -= new PinsListChangeEventHandler(OnMasterTextChanged);
+                BaseStoresPageViewModel.OnListChange += new PinsListChangeEventHandler(OnMasterTextChanged);
+                BaseStoresPageViewModel.OnCurrentLocationChange -= new CurrentLocationEventHandler(OnMasterCurrentLocationChanged);
+                BaseStoresPageViewModel.OnCurrentLocationChange += new CurrentLocationEventHandler(OnMasterCurrentLocationChanged);
+                BaseStoresPageViewModel.OnSliderValueChange -= new SliderValueChangeEventHandler(OnSliderValueChanged);
+                BaseStoresPageViewModel.OnSliderValueChange += new SliderValueChangeEventHandler(OnSliderValueChanged);
+            }
             if (Config.BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
             }
 
 
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            BaseStoresPageViewModel.OnListChange -= new PinsListChangeEventHandler(OnMasterTextChanged);
+            BaseStoresPageViewModel.OnCurrentLocationChange -= new CurrentLocationEventHandler(OnMasterCurrentLocationChanged);
+            BaseStoresPageViewModel.OnSliderValueChange -= new SliderValueChangeEventHandler(OnSliderValueChanged);
         }
         #endregion
     }
