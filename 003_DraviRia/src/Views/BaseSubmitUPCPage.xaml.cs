@@ -74,12 +74,33 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            UnsubscribeCameraEvents();
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleFlashChange += OnTogglePhoneFlash;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraModeChange += OnToggleCameraFlip;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraVisibilityChange += OnToggleCameraVisibilityChange;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraVisibilityChange2 += OnToggleCameraVisibilityChange2;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraSession += OnToggleCameraSession;
             if (BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
             }
             NavigationPage.SetBackButtonTitle(this, "");
             Xamarin.Forms.Application.Current.On<Xamarin.Forms.PlatformConfiguration.Android>().UseWindowSoftInputModeAdjust(WindowSoftInputModeAdjust.Resize);
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            UnsubscribeCameraEvents();
+        }
+
+        private void UnsubscribeCameraEvents()
+        {
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleFlashChange -= OnTogglePhoneFlash;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraModeChange -= OnToggleCameraFlip;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraVisibilityChange -= OnToggleCameraVisibilityChange;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraVisibilityChange2 -= OnToggleCameraVisibilityChange2;
+            ViewModels.BaseSubmitUPCPageViewModel.OnToggleCameraSession -= OnToggleCameraSession;
         }
 
         private void OnTogglePhoneFlash(PhoneFlashType value)
