@@ -80,7 +80,18 @@ namespace DraviRia.Views
             {
                 NavigationPage.SetHasNavigationBar(this, true);
             }          
-            NavigationPage.SetBackButtonTitle(this, "s");
+            NavigationPage.SetBackButtonTitle(this, "");
+            if (this.BindingContext != null)
+            {
+                BaseUPCScanPageViewModel.OnToggleValueChange -= OnToggleInfoScreen;
+                BaseUPCScanPageViewModel.OnToggleValueChange += OnToggleInfoScreen;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            BaseUPCScanPageViewModel.OnToggleValueChange -= OnToggleInfoScreen;
         }
     }
 }
