@@ -54,6 +54,28 @@ namespace DraviRia.Views
         }
 
         /// <summary>
+        /// The on appearing.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            if (BindingContext != null)
+            {
+                BaseUploadDocumentsPageViewModel.OnToggleValueChange -= this.OnToggleInfoScreen;
+                BaseUploadDocumentsPageViewModel.OnToggleValueChange += this.OnToggleInfoScreen;
+            }
+        }
+
+        /// <summary>
+        /// The on disappearing.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            BaseUploadDocumentsPageViewModel.OnToggleValueChange -= this.OnToggleInfoScreen;
+            base.OnDisappearing();
+        }
+
+        /// <summary>
         /// The on toggle info screen.
         /// </summary>
         /// <param name="value">
