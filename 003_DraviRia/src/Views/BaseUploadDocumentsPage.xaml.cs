@@ -62,11 +62,21 @@ namespace DraviRia.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (this.BindingContext != null)
+            {
+                BaseUploadDocumentsPageViewModel.OnToggleValueChange -= OnToggleInfoScreen;
+                BaseUploadDocumentsPageViewModel.OnToggleValueChange += OnToggleInfoScreen;
+            }
             if (Config.BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
             }
             NavigationPage.SetBackButtonTitle(this, "");
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            BaseUploadDocumentsPageViewModel.OnToggleValueChange -= OnToggleInfoScreen;
         }
     }
 }
