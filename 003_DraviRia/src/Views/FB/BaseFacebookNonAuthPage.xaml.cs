@@ -45,7 +45,7 @@ namespace DraviRia.Views.FB
 				newUrl = newUrl.Replace("http://www.facebook.com/connect/login_success.html#access_token=", "");
 				if (Device.RuntimePlatform == Device.WPF || Device.RuntimePlatform == "UWP")
 				{
-					newUrl = url.Replace("http://www.facebook.com/connect/login_success.html#access_token=", "");
+					newUrl = newUrl.Replace("http://www.facebook.com/connect/login_success.html#access_token=", "");
 				}
 				return newUrl.Remove(newUrl.IndexOf("&expires_in="));
 			}
