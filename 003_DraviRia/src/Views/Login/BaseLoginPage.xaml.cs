@@ -89,6 +89,19 @@ namespace DraviRia.Views.Login
 		{
 		}
 
+		protected override void OnAppearing()
+		{
+			base.OnAppearing();
+			BaseLoginPageViewModel.OnRefreshShowHideIcon -= OnRefreshShowHideIcon;
+			BaseLoginPageViewModel.OnRefreshShowHideIcon += OnRefreshShowHideIcon;
+		}
+
+		protected override void OnDisappearing()
+		{
+			BaseLoginPageViewModel.OnRefreshShowHideIcon -= OnRefreshShowHideIcon;
+			base.OnDisappearing();
+		}
+
 		/// <summary>
 		/// The view model.
 		/// </summary>
