@@ -1475,23 +1475,23 @@ namespace RALRIVEL.ViewModels
         {
             if (Application.Current.Properties.ContainsKey("AnalyticsReportStatus"))
             {
-                _iAnalyticsReport.AnalyticsReportStatus = (Application.Current.Properties["AnalyticsReportStatus"].Equals("1")) ? true : false;
+                _iAnalyticsReport.AnalyticsReportStatus = Application.Current.Properties["AnalyticsReportStatus"].Equals("1");
             }
             if (Application.Current.Properties.ContainsKey("AnalyticsScreenReportStatus"))
             {
-                _iAnalyticsReport.AnalyticsScreenReportStatus = (Application.Current.Properties["AnalyticsScreenReportStatus"].Equals("1")) ? true : false;
+                _iAnalyticsReport.AnalyticsScreenReportStatus = Application.Current.Properties["AnalyticsScreenReportStatus"].Equals("1");
             }
             if (Application.Current.Properties.ContainsKey("AnalyticsMethodReportStatus"))
             {
-                _iAnalyticsReport.AnalyticsMethodReportStatus = (Application.Current.Properties["AnalyticsMethodReportStatus"].Equals("1")) ? true : false;
+                _iAnalyticsReport.AnalyticsMethodReportStatus = Application.Current.Properties["AnalyticsMethodReportStatus"].Equals("1");
             }
             if (Application.Current.Properties.ContainsKey("AnalyticsServicesReportStatus"))
             {
-                _iAnalyticsReport.AnalyticsServicesReportStatus = (Application.Current.Properties["AnalyticsServicesReportStatus"].Equals("1")) ? true : false;
+                _iAnalyticsReport.AnalyticsServicesReportStatus = Application.Current.Properties["AnalyticsServicesReportStatus"].Equals("1");
             }
             if (Application.Current.Properties.ContainsKey("AnalyticsCrashReportStatus"))
             {
-                _iAnalyticsReport.AnalyticsCrashReportStatus = (Application.Current.Properties["AnalyticsCrashReportStatus"].Equals("1")) ? true : false;
+                _iAnalyticsReport.AnalyticsCrashReportStatus = Application.Current.Properties["AnalyticsCrashReportStatus"].Equals("1");
             }
 
         }
@@ -1512,23 +1512,22 @@ namespace RALRIVEL.ViewModels
             {
                 foreach (var item in emp)
                 {
-                    bool status = item.SParamValue.Equals("1") ? true : false;
                     switch (item.SParamName)
                     {
                         case "AnalyticsReportStatus":
-                            NewAnalyticsReportStatus = item.SParamValue.Equals("1") ? true : false;
+                            NewAnalyticsReportStatus = item.SParamValue.Equals("1");
                             break;
                         case "AnalyticsScreenReportStatus":
-                            NewAnalyticsScreenReportStatus = item.SParamValue.Equals("1") ? true : false;
+                            NewAnalyticsScreenReportStatus = item.SParamValue.Equals("1");
                             break;
                         case "AnalyticsMethodReportStatus":
-                            NewAnalyticsMethodReportStatus = item.SParamValue.Equals("1") ? true : false;
+                            NewAnalyticsMethodReportStatus = item.SParamValue.Equals("1");
                             break;
                         case "AnalyticsServicesReportStatus":
-                            NewAnalyticsServicesReportStatus = item.SParamValue.Equals("1") ? true : false;
+                            NewAnalyticsServicesReportStatus = item.SParamValue.Equals("1");
                             break;
                         case "AnalyticsCrashReportStatus":
-                            NewAnalyticsCrashReportStatus = item.SParamValue.Equals("1") ? true : false;
+                            NewAnalyticsCrashReportStatus = item.SParamValue.Equals("1");
                             break;
                     }
                 }

@@ -88,7 +88,7 @@ namespace RALRIVEL.ViewModels
         {
             get
             {
-                return (!config.GetThisinstitutionisanequalopportunityprovider()[BaseConfiguration.LangNum].Equals("")) ? true : false;
+                return !config.GetThisinstitutionisanequalopportunityprovider()[BaseConfiguration.LangNum].Equals("");
             }
         }
 
