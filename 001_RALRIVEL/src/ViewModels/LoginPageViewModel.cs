@@ -532,7 +532,6 @@ namespace RALRIVEL.ViewModels
             {
                 response = await _webservice.Login(requestParams, "Login", isShowSuccessAlert: false, isHandler: false);
                 if (response == null) return;
-                CurrentUser = new MobileUser();
                 CurrentUser = response;
                 CurrentUser.isRefresh = true;
                 CurrentUser.UserName = UserName;
@@ -543,7 +542,6 @@ namespace RALRIVEL.ViewModels
                 CurrentUserSingleton.Instance.CurrentUser = CurrentUser;
 
                 CurrentUserSingleton.CurrentLoginType = CurrentUser.UserLoginType;
-                if (response == null) return;
 
                 if (config.ApplicationLoginCount == null) config.ApplicationLoginCount = "1";
                 else

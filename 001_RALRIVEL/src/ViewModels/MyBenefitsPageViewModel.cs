@@ -2132,7 +2132,7 @@ namespace RALRIVEL.ViewModels
             if (response != null && response.Length > 0)
             { 
                 FutureBenefitMonths = new List<DateTime>();
-                response = response.OrderBy(x => x.FutureDate).ToList().ToArray();
+                response = response.OrderBy(x => x.FutureDate).ToArray();
                 if (string.IsNullOrEmpty(response.ElementAtOrDefault(0).BenefitStartDate) || 
                     string.IsNullOrEmpty(response.ElementAtOrDefault(0).BenefitEndDate))
                 {

@@ -584,7 +584,6 @@ namespace DraviRia.ViewModels
                 {
                     return;
                 }
-                CurrentUser = new Core.MobileUser();
                 CurrentUser = responseUser;
                 CurrentUser.isRefresh = true;
                 CurrentUser.UserName = UserName;

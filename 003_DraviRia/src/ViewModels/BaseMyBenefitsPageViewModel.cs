@@ -918,7 +918,7 @@ namespace DraviRia.ViewModels
             if (response != null && response.Length > 0)
             {
                 FutureBenefitMonths = new List<DateTime>();
-                response = response.OrderBy(x => x.FutureDate).ToList().ToArray();
+                response = response.OrderBy(x => x.FutureDate).ToArray();
                 if (!string.IsNullOrEmpty(response.ElementAtOrDefault(0).BenefitStartDate) && !string.IsNullOrEmpty(response.ElementAtOrDefault(0).BenefitEndDate))
                 {
                     foreach (MobileBenefitList add in response)
