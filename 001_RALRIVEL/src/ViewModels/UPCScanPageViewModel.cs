@@ -987,13 +987,13 @@ namespace RALRIVEL.ViewModels
 
         private bool _isNotScanMode = false;
 
-        public bool IsNotScaneMode
+        public bool IsNotScanMode
         {
             get { return _isNotScanMode; }
             set
             {
                 _isNotScanMode = value;
-                OnPropertyChanged("IsNotScaneMode");
+                OnPropertyChanged("IsNotScanMode");
             }
         }
 

@@ -137,7 +137,7 @@ namespace DraviRia.ViewModels
 
 
 		private bool _isNotScanMode;
-		public bool IsNotScaneMode
+		public bool IsNotScanMode
 		{
 			get
 			{
@@ -146,7 +146,7 @@ namespace DraviRia.ViewModels
 			set
 			{
 				_isNotScanMode = value;
-				OnPropertyChanged("IsNotScaneMode");
+				OnPropertyChanged("IsNotScanMode");
 			}
 		}
 
