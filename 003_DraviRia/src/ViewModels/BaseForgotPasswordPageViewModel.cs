@@ -392,11 +392,11 @@ namespace DraviRia.ViewModels
             }
 
             var digitregex = new Regex("[0-9]+");
-            var lowerregex = new Regex("[A-Z]+");
-            var upperregex = new Regex("[a-z]+");
+            var upperregex = new Regex("[A-Z]+");
+            var lowerregex = new Regex("[a-z]+");
             var minCharacters = new Regex("^.{8,20}$");
 
-            if (!digitregex.IsMatch(Password) || !lowerregex.IsMatch(Password) || !upperregex.IsMatch(Password)
+            if (!digitregex.IsMatch(Password) || !upperregex.IsMatch(Password) || !lowerregex.IsMatch(Password)
                 || !minCharacters.IsMatch(Password))
             {
                 ShowValidationError(Config.BaseConfiguration.TextYourpasswordmusthave[Config.BaseConfiguration.LangNum]);

@@ -552,11 +552,11 @@ namespace DraviRia.ViewModels
                     return;
                 }
                 Regex digitregex = new Regex("[0-9]+");
-                Regex authorUpperregex = new Regex("[A-Z]+");
-                Regex authorSmallregex = new Regex("[a-z]+");
+                Regex upperregex = new Regex("[A-Z]+");
+                Regex lowerregex = new Regex("[a-z]+");
                 Regex passwordlengthregex = new Regex("^.{8,20}$");
 
-                if (!(digitregex.IsMatch(Password) && authorUpperregex.IsMatch(Password) && authorSmallregex.IsMatch(Password) && passwordlengthregex.IsMatch(Password)))
+                if (!(digitregex.IsMatch(Password) && upperregex.IsMatch(Password) && lowerregex.IsMatch(Password) && passwordlengthregex.IsMatch(Password)))
                 {
                     ShowValidationError(Config.BaseConfiguration.TextYourpasswordmusthave[Config.BaseConfiguration.LangNum]);
                     return;
