@@ -687,10 +687,7 @@ namespace DraviRia.ViewModels
                         try
                         {
                             b1 = new byte[stream.Length];
-
-                            int offset = 0, read;
-                            while (offset < b1.Length && (read = stream.Read(b1, offset, b1.Length - offset)) > 0)
-                                offset += read;
+                            BaseUploadDocumentsPageViewModel.ReadAll(stream, b1);
                         }
                         finally
                         {

@@ -727,7 +727,7 @@ namespace DraviRia.ViewModels
             return base64;
         }
 
-        private static void ReadAll(Stream stream, byte[] bytes)
+        internal static void ReadAll(Stream stream, byte[] bytes)
         {
             int offset = 0;
             while (offset < bytes.Length)
