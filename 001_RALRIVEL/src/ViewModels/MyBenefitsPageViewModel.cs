@@ -1945,12 +1945,7 @@ namespace RALRIVEL.ViewModels
                 }
                 if (this.TempMobileFMBenefit.Count != 0)
                 {
-                    bool noRegularSource = fbm.Equals("");
                     if (fbm.Equals(""))
-                    {
-                        fbm = this.TempMobileFMBenefit.ElementAt(0).Source;
-                    }
-                    if (noRegularSource)
                     {
                         fbm = this.TempMobileFMBenefit.ElementAt(0).Source;
                         foreach (MobileBenefit x in this.TempMobileFMBenefit)
