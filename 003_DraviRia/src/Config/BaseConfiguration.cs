@@ -1575,8 +1575,6 @@ namespace Config
                 }
                 if (loc != null)
                 {
-                    loc.locationObtained -= locationObtained;
-                    loc.locationObtained += locationObtained;
                     loc.ObtainMyLocation();
                 }
             }
