@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Host;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -23,6 +24,16 @@ namespace RALRIVEL.Tests
             Server.Start();
             Environment.SetEnvironmentVariable("RALRIVEL_SERVICE_URL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("RALRIVEL_PHONE_DIR", PhoneDir);
+        }
+
+        /// <summary>A copy of the server's data.json with one change.</summary>
+        protected static string DataWith(Action<JObject> change)
+        {
+            var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
+            change(data);
+            string path = Path.Combine(Path.GetTempPath(), "ralrivel-data-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(path, data.ToString());
+            return path;
         }
 
         /// <summary>Starts the app; a first start shows the release notes.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace RALRIVEL.Tests
@@ -190,6 +191,25 @@ namespace RALRIVEL.Tests
             Phone.Tap("Food Balance");
             Phone.WaitFor("Please ensure your device is connected to the internet");
             Assert.DoesNotContain("gal", Phone.Screen());
+        }
+
+        public class WithMarkupInADescription : AppTest
+        {
+            static readonly string Data = DataWith(d => d["Foods"]["eggs"]["Description"]["en"] = "<span>Eggs, <18 per carton");
+
+            public WithMarkupInADescription() : base(Data)
+            {
+            }
+
+            [Fact]
+            public void ADetailsTitleDropsTheTagsAndKeepsALessThanSignThatOpensNoTag()
+            {
+                LogInAsMaria();
+                Phone.Tap("Food Balance");
+                Phone.WaitFor("(RALRIVEL Food Scan)");
+                Phone.Tap("dozen");
+                Phone.WaitFor("== Eggs, <18 per carton ==");
+            }
         }
     }
 }

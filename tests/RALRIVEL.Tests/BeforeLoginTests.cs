@@ -11,16 +11,6 @@ namespace RALRIVEL.Tests
     {
         const string LoginPage = "(Forgot Password)";
 
-        /// <summary>A copy of the server's data.json with one change.</summary>
-        static string DataWith(Action<JObject> change)
-        {
-            var data = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-            change(data);
-            string path = Path.Combine(Path.GetTempPath(), "ralrivel-data-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(path, data.ToString());
-            return path;
-        }
-
         void FillRegister(string email, string password, string confirm)
         {
             Phone.Tap("Register");

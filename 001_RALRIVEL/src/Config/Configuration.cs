@@ -617,6 +617,7 @@ namespace RALRIVEL.Config
 				if (newText.StartsWith("<"))
 				{
 					int tagEndIndex = newText.IndexOf(">") + 1;
+					if (tagEndIndex.Equals(0)) { returnText += newText; tagEndIndex = newText.Length; }
 					newText = newText.Substring(tagEndIndex, (newText.Length - tagEndIndex));
 				}
 				else if (newText.Contains("<"))
