@@ -109,6 +109,7 @@ namespace RALRIVEL.Tests
             Assert.Equal("Success: Registration Successful [OK]", Phone.Alert);
             Phone.Answer("OK");
             Phone.WaitFor("PRIYA PATEL 6361 0400 4567 8901");
+            Assert.DoesNotContain("Priya2024x", File.ReadAllText(Path.Combine(PhoneDir, "properties.json")));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace RALRIVEL.Tests
@@ -54,6 +55,10 @@ namespace RALRIVEL.Tests
             Assert.Contains("Would you like to logout?", Phone.Alert);
             Phone.Answer("Yes");
             Phone.WaitFor("(Forgot Password)");
+            // The remembered password is kept in secure storage, not in the app's plain properties.
+            Assert.DoesNotContain("Passw0rd1", File.ReadAllText(Path.Combine(PhoneDir, "properties.json")));
+            Phone.Tap("Login");
+            Phone.WaitFor("MARIA GARCIA");
         }
     }
 }

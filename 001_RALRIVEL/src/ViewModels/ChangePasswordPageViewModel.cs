@@ -52,6 +52,7 @@ namespace RALRIVEL.ViewModels
 
                 if (Application.Current.Properties.ContainsKey("login.Password"))
                     Application.Current.Properties.Remove("login.Password");
+                Xamarin.Essentials.SecureStorage.Remove("login.Password");
 
                 CurrentPassword = "";
                 ConfirmPassword = "";

@@ -332,9 +332,10 @@ namespace RALRIVEL.ViewModels
 
             if (BaseConfiguration.RememberLoginPassword)
             {
-                if (Application.Current.Properties.ContainsKey("login.Password"))
+                string storedPassword = Xamarin.Essentials.SecureStorage.GetAsync("login.Password").Result;
+                if (storedPassword != null)
                 {
-                    Password = (string)Application.Current.Properties["login.Password"];
+                    Password = storedPassword;
                 }
             }
 
@@ -560,10 +561,11 @@ namespace RALRIVEL.ViewModels
 
                 if (BaseConfiguration.RememberLoginPassword)
                 {
-                    Application.Current.Properties["login.Password"] = Password;
+                    await Xamarin.Essentials.SecureStorage.SetAsync("login.Password", Password);
                 }
-                else if (Application.Current.Properties.ContainsKey("login.Password"))
-                    Application.Current.Properties.Remove("login.Password");
+                else
+                    Xamarin.Essentials.SecureStorage.Remove("login.Password");
+                Application.Current.Properties.Remove("login.Password");
 
                 Application.Current.Properties["isLoggedIn"] = "1";
                 await Application.Current.SavePropertiesAsync();
@@ -918,30 +920,31 @@ namespace RALRIVEL.ViewModels
                 {
                     value = string.IsNullOrEmpty(value) ? value : value.Trim();
                     _userName = value;
+                    string storedPassword = Xamarin.Essentials.SecureStorage.GetAsync("login.Password").Result;
 
                     if (!string.IsNullOrEmpty(value) && Application.Current.Properties.ContainsKey("login.UserName"))
                     {
                         if (value.Equals((string)Application.Current.Properties["login.UserName"]))
                         {
-                            if (Application.Current.Properties.ContainsKey("login.Password"))
+                            if (storedPassword != null)
                             {
-                                Password = (string)Application.Current.Properties["login.Password"];
+                                Password = storedPassword;
                             }
                         }
                         else
                         {
-                            if (Application.Current.Properties.ContainsKey("login.Password"))
+                            if (storedPassword != null)
                             {
-                                if (Password.Equals((string)Application.Current.Properties["login.Password"]))
+                                if (Password.Equals(storedPassword))
                                 {
                                     Password = "";
                                 }
                             }
                         }
                     }
-                    else if (Application.Current.Properties.ContainsKey("login.Password") && Application.Current.Properties.ContainsKey("login.Password"))
+                    else if (storedPassword != null)
                     {
-                        if (Password.Equals((string)Application.Current.Properties["login.Password"]))
+                        if (Password.Equals(storedPassword))
                         {
                             Password = "";
                         }

@@ -196,6 +196,7 @@ namespace DraviRia.ViewModels
 					{
                         Application.Current.Properties.Remove("login.Password");
 					}
+                    Xamarin.Essentials.SecureStorage.Remove("login.Password");
                     await Application.Current.SavePropertiesAsync();
                     
 

@@ -309,6 +309,7 @@ namespace DraviRia.ViewModels
                 {
                     Application.Current.Properties.Remove("login.Password");
                 }
+                Xamarin.Essentials.SecureStorage.Remove("login.Password");
 
                 await Application.Current.SavePropertiesAsync();
 

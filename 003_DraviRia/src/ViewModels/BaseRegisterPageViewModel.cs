@@ -665,9 +665,10 @@ namespace DraviRia.ViewModels
                     else if (Application.Current.Properties.ContainsKey("login.UserName"))
                         Application.Current.Properties.Remove("login.UserName");
                     if (Config.BaseConfiguration.RememberLoginPassword)
-                        Application.Current.Properties["login.Password"] = Password;
-                    else if (Application.Current.Properties.ContainsKey("login.Password"))
-                        Application.Current.Properties.Remove("login.Password");
+                        await Xamarin.Essentials.SecureStorage.SetAsync("login.Password", Password);
+                    else
+                        Xamarin.Essentials.SecureStorage.Remove("login.Password");
+                    Application.Current.Properties.Remove("login.Password");
                     Application.Current.SavePropertiesAsync();
                 }
 
