@@ -24,6 +24,7 @@ namespace RALRIVEL.Views
 
         public MyBenefitsFuturePage(Interfaces.IAppContext iAppContext) : base(iAppContext)
         {
+            this.InitializeComponent();
             this.benefitsListView.ItemTemplate = new DataTemplate(() =>
             {
                 var cell = new BenefitCell();
@@ -58,6 +59,7 @@ namespace RALRIVEL.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            ViewModels.MyBenefitsFuturePageViewModel.OnListChanged -= OnListChanged;
         }
 
         public Core.MobileBenefit ItemSelected
@@ -182,8 +184,9 @@ namespace RALRIVEL.Views
 
         protected override void OnAppearing()
         {
+            ViewModels.MyBenefitsFuturePageViewModel.OnListChanged -= OnListChanged;
+            ViewModels.MyBenefitsFuturePageViewModel.OnListChanged += OnListChanged;
             base.OnAppearing();
-            this.InitializeComponent();
 
             if (BaseConfiguration.EnableHeaderOffset)
             {
