@@ -206,11 +206,29 @@ namespace RALRIVEL.Views
 
         protected override void OnAppearing()
         {
+            // Hooked again before base.OnAppearing: its "Refresh" makes the view model raise these events.
+            if (BindingContext != null)
+            {
+                ClinicsPageViewModel.OnListChange -= OnMasterTextChanged;
+                ClinicsPageViewModel.OnListChange += OnMasterTextChanged;
+                ClinicsPageViewModel.OnCurrentLocationChange -= OnMasterCurrentLocationChanged;
+                ClinicsPageViewModel.OnCurrentLocationChange += OnMasterCurrentLocationChanged;
+                ClinicsPageViewModel.OnSliderValueChange -= OnSliderValueChanged;
+                ClinicsPageViewModel.OnSliderValueChange += OnSliderValueChanged;
+            }
             base.OnAppearing();
             if (BaseConfiguration.EnableHeaderOffset)
             {
                 NavigationPage.SetHasNavigationBar(this, false);
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            ClinicsPageViewModel.OnListChange -= OnMasterTextChanged;
+            ClinicsPageViewModel.OnCurrentLocationChange -= OnMasterCurrentLocationChanged;
+            ClinicsPageViewModel.OnSliderValueChange -= OnSliderValueChanged;
         }
     }
 }
