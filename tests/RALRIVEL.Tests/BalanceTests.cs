@@ -206,7 +206,7 @@ namespace RALRIVEL.Tests
             {
                 LogInAsMaria();
                 Phone.Tap("Food Balance");
-                Phone.WaitFor("(RALRIVEL Food Scan)");
+                Phone.WaitFor("dozen");
                 Phone.Tap("dozen");
                 Phone.WaitFor("== Eggs, <18 per carton ==");
             }
