@@ -1887,7 +1887,7 @@ namespace RALRIVEL.ViewModels
                     }
 
                     OnBenefitListChange(this.Items2.Items);
-                    if (ItemsII.Items != null)
+                    if (ItemsII.Items != null && ItemsII.Items.Count > 0)
                         OnBenefitListChange(this.ItemsII.Items);
                 }
                 else
